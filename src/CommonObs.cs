@@ -1,0 +1,6 @@
+using TFrameWork;
+using UnityEngine;
+
+public class CommonObs : ObstacleBase
+{
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class JackBuildingItem2 : Building3DItemBase
+{
+}

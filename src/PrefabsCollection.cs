@@ -1,0 +1,7 @@
+using UnityEditor;
+using UnityEngine;
+
+
+[ExecuteInEditMode]
+public class PrefabsCollection : MonoBehaviour {
+}

@@ -1,0 +1,9 @@
+public enum TreasureType
+{
+	/// <summary>
+	/// Normal is 0 and the default, Free is 1 and Jewel is 2.
+	/// </summary>
+	Normal,
+	Free,
+	Jewel
+}
