@@ -1,5 +1,4 @@
 using DG.Tweening;
-using TFrameWork;
 using UnityEngine;
 
 public class BigBallObs : ObstacleBase

@@ -268,7 +268,7 @@ public class CharacterShowManager : MonoBehaviour
         {
             Animator animator = curCharacter.animManager.anim;
             AnimatorStateInfo info = animator.GetCurrentAnimatorStateInfo(0);
-            if (info.IsName(AnimatorNameDefine.IdleState) && UIManager.Instance.CurrentPanelType == PanelType.HomePanel)
+            if (info.IsName(AnimatorNameDefine.IdleState) && UIManager.Instance.CurrentPanelType == PanelType.MaininterfacePanel)
                 CurRoleShowAnimate();
             yield return new WaitForSeconds(15f);
         }

@@ -1,4 +1,3 @@
-using TFrameWork;
 using UnityEngine;
 
 public class CommonObs : ObstacleBase

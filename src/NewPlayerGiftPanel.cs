@@ -5,7 +5,7 @@ public class NewPlayerGiftPanel : GiftBase
     public override void ShowPanel()
     {
         base.ShowPanel();
-        InitData((int)PayType.NewPlayer);
+        InitData((int)PayType.NewPlayerGift);
     }
 
     public void SureOnClick() 

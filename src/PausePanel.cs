@@ -38,7 +38,7 @@ public class PausePanel : PanelBase
 
     void TaskStateChange(DailyTaskState state)
     {
-        if (state == DailyTaskState.Receive)
+        if (state == DailyTaskState.Running)
         {
             taskIcon.sprite = SpriteManager.Instance.GetSpriteByName(TaskPoolData.Instance.GetTaskIcon(DailyTaskManager.Instance.CurrentTaskId));
             string desc = TaskPoolData.Instance.GetDesc(DailyTaskManager.Instance.CurrentTaskId);

@@ -5,6 +5,7 @@ public enum SceneType
 	City3,
 	City4,
 	City5,
+	PublicMax,
 	/// <summary>
 	/// Each CityBG value is its matching City value plus 100; for example, City2 is 1 and CityBG2
 	/// is 101.
