@@ -76,6 +76,21 @@ namespace DG.Tweening
         }
 
         /// <summary>
+        /// Kills every running tween, calling no OnComplete, and returns how many (a test calls it after
+        /// EngineLoop.Reset, so no tween of the last boot runs on into the next).
+        /// </summary>
+        public static int KillAll()
+        {
+            int count = tweens.Count;
+            foreach (Tween t in tweens.ToArray())
+            {
+                Remove(t);
+            }
+
+            return count;
+        }
+
+        /// <summary>
         /// True when a running tween has the given id or target (and, if asked, is not paused).
         /// </summary>
         public static bool IsTweening(object targetOrId, bool alsoCheckIfIsPlaying = false)

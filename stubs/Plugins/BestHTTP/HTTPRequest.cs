@@ -67,7 +67,7 @@ namespace BestHTTP
             }
 
             HTTPUpdateDelegator.Ensure();
-            Run(message);
+            _ = Run(message);
             return this;
         }
 

@@ -107,8 +107,10 @@ namespace UnityEngine
         // The hierarchy's objects and components, made but not yet woken (the root is held as an asset).
         private static GameObject CloneTree(GameObject source, Dictionary<Object, Object> map)
         {
-            GameObject go = new GameObject(source.name) { tag = source.tag, layer = source.layer, isAsset = true };
-            go.active = source.activeSelf;
+            GameObject go = new GameObject(source.name)
+            {
+                tag = source.tag, layer = source.layer, active = source.activeSelf, isAsset = true,
+            };
             map[source] = go;
             foreach (Component c in source.components)
             {
