@@ -43,6 +43,7 @@ public class BottomParts : PanelBase
             UIManager.Instance.HidePanel(PanelType.MaininterfacePanel);
             UIManager.Instance.ShowPanel(PanelType.GameUIPanel);
             UIManager.Instance.HideOthersWithoutGameUIPanel();
+            PlayerData.Instance.SetSelectScene(MaininterfacePanel.Instance.SelectSceneIndex);
             GameController.Instance.StartRun();
             AudioManager.Instance.PlayMusic(MusicName.GameBackground1);
         }

@@ -113,6 +113,7 @@ public class Building3DItemUpgradeEffect2 : Building3DItemUpgradeEffectBase
             return false;
         });
 
+        buildingItem.AfterUpgrade();
         BuildingUpgrade3DController.Instance.AfterUpgrade();
 
         yield return new WaitForSeconds(0.5f);

@@ -135,7 +135,7 @@ public class DailyTaskManager : SingletonMonoBehaviour<DailyTaskManager> {
 					}
 				}
 				SingletonBase<PlayerData>.Instance.SetCurrentSixTaskId (currentTaskIds);
-			} else if (currentDays - 1 <= 15 && currentDays + 3 > 15) {
+			} else if (currentDays - 1 <= 15 && currentDays + 3 > 15 && (currentDays <= 15 || statePlayerData != DailyTaskState.Complete)) {
 				if (dayPlayerData <= 15 && currentDays > 15 && statePlayerData != DailyTaskState.Complete) {
 					ResetToFirstDay ();
 					return;
@@ -154,7 +154,7 @@ public class DailyTaskManager : SingletonMonoBehaviour<DailyTaskManager> {
 				UpdateDays (currentDays - 1, true);
 				List<int> tmp = RandomGenerationTask (3);
 				for (int i = 0; i < tmp.Count; i++) {
-					currentTaskIds [6 - tmp.Count] = tmp[i];
+					currentTaskIds [6 - tmp.Count + i] = tmp[i];
 				}
 				SingletonBase<PlayerData>.Instance.SetCurrentSixTaskId (currentTaskIds);
 			}
@@ -199,7 +199,7 @@ public class DailyTaskManager : SingletonMonoBehaviour<DailyTaskManager> {
 					}
 				}
 				SingletonBase<PlayerData>.Instance.SetCurrentSixTaskId (currentTaskIds);
-			} else if (currentDays - 2 <= 15 && currentDays + 2> 15) {
+			} else if (currentDays - 2 <= 15 && currentDays + 2> 15 && (currentDays <= 15 || statePlayerData != DailyTaskState.Complete)) {
 				if (dayPlayerData <= 15 && currentDays > 15 && statePlayerData != DailyTaskState.Complete) {
 					ResetToFirstDay ();
 					return;
@@ -218,7 +218,7 @@ public class DailyTaskManager : SingletonMonoBehaviour<DailyTaskManager> {
 				UpdateDays (currentDays - 2, true);
 				List<int> tmp = RandomGenerationTask (3);
 				for (int i = 0; i < tmp.Count; i++) {
-					currentTaskIds [6 - tmp.Count] = tmp[i];
+					currentTaskIds [6 - tmp.Count + i] = tmp[i];
 				}
 				SingletonBase<PlayerData>.Instance.SetCurrentSixTaskId (currentTaskIds);
 			}

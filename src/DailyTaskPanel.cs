@@ -328,6 +328,7 @@ public class DailyTaskPanel : PanelBase
             taskDetailObj.SetActive(true);
             missDetailObj.SetActive(false);
 
+            SingletonBase<PlayerData>.Instance.ReducePropNum(PropType.Key, costKeyCount);
             SingletonMonoBehaviour<DailyTaskManager>.Instance.SuccessMiss();
         }
         else

@@ -15,12 +15,13 @@ public class PanelBase : MonoBehaviour
     }
     /// <summary>
     /// Must run before language changes can reach the panel. Caches every LocalizationText below,
-    /// inactive ones included; texts added later are not refreshed.
+    /// inactive ones included; texts added later are not refreshed. Then applies the saved language.
     /// </summary>
     public virtual void InitPanel()
     {
         PlayerData.Instance.LanguageChangeEvent += LanguageChange;
         gameObject.GetComponentsInChildren(true, localizationTextList);
+        LanguageChange(PlayerData.Instance.GetLanguageType());
     }
 
     private void LanguageChange(LanguageType type)

@@ -74,6 +74,12 @@ public class PlayerInputControllor : MonoBehaviour
             input = MobieTouchInput();
         }
 
+        //检查按键输入
+        if (keyInput && input == PlayerInputType.Null)
+        {
+            input = KeyInput();
+        }
+
         return input;
     }
 

@@ -70,7 +70,7 @@ public class PropNotEnoughPanel : PanelBase
 
     public override void ShowPanel()
     {
-        isActivePropertyDisplayPanel = ProppertyDisplayPanel.Instance.gameObject;
+        isActivePropertyDisplayPanel = ProppertyDisplayPanel.Instance.gameObject.activeSelf;
         if (isActivePropertyDisplayPanel)
         {
             ProppertyDisplayPanel.Instance.HidePanel();

@@ -73,6 +73,8 @@ public class RewardItem : MonoBehaviour
     /// </summary>
     public void Show()
     {
+        SingletonBase<PlayerData>.Instance.AddPropNum(type, rewardPropCount);
+        SingletonBase<PlayerData>.Instance.SaveData();
         transform.DOScale(Vector3.one, 0.3f).SetEase(Ease.OutBack).SetId("PropCountChange");
         transform.DOLocalMove(new Vector3(0, 500, 0), 0.3f).OnComplete(PropCountChange).SetId("PropCountChange");
       
@@ -84,8 +86,6 @@ public class RewardItem : MonoBehaviour
     {
        
         int finalPropCount = currentPropCount + rewardPropCount;
-        SingletonBase<PlayerData>.Instance.AddPropNum(type, rewardPropCount);
-        SingletonBase<PlayerData>.Instance.SaveData();
         Sequence seq = DOTween.Sequence();
         seq.Append(propEntryObj.transform.DOScale(Vector3.one, 0.2f).SetEase(Ease.Linear));
         seq.AppendInterval(0.1f);

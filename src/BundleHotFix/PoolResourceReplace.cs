@@ -50,8 +50,8 @@ namespace BundleHotFix
             {
                 PrefabPool perpool = pool._perPrefabPoolOptions[i];
                 // Pools without a prefab are skipped, and the first pool whose prefab has this
-                // exact name wins.
-                if (perpool.prefab != null && perpool.prefab.name.CompareTo(name) == 0)
+                // name wins. Bundle names are lower case, so the prefab's name is compared in lower case.
+                if (perpool.prefab != null && perpool.prefab.name.ToLower().CompareTo(name) == 0)
                 {
                     return perpool;
                 }

@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading.Tasks;
+using UnityEngine;
 
 namespace BestHTTP
 {
@@ -82,9 +83,10 @@ namespace BestHTTP
                     response = new HTTPResponse(await answer.Content.ReadAsByteArrayAsync().ConfigureAwait(false));
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
-                // No connection or no answer in time: finished without a response.
+                // No connection or no answer in time: finished without a response, and logged.
+                HTTPUpdateDelegator.Finished.Enqueue(() => Debug.LogWarning("HTTPRequest " + uri + " failed: " + e.Message));
             }
 
             HTTPUpdateDelegator.Finished.Enqueue(() => Finish(response));

@@ -37,7 +37,6 @@ namespace UnityEngine
         WindowsEditor = 7,
         IPhonePlayer = 8,
         Android = 11,
-        LinuxPlayer = 13,
     }
 
     public static class Application
@@ -54,7 +53,8 @@ namespace UnityEngine
             }
         }
 
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
+        // A phone's, as Screen and SystemInfo are: the downloaded bundles' manifest bundle is "Android".
+        public static RuntimePlatform platform => RuntimePlatform.Android;
 
         public static int targetFrameRate { get; set; } = -1;
 

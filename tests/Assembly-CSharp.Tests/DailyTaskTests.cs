@@ -1,0 +1,213 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using Xunit;
+
+namespace GameTests
+{
+    // The daily tasks: the 30-day calendar, a run meeting the day's task, the next day, make-up and give-up, the chest.
+    public class DailyTaskTests
+    {
+        private static JsonNode Save(Game game)
+        {
+            return JsonNode.Parse(File.ReadAllText(Path.Combine(game.SaveFolder, "PlayerData.json")));
+        }
+
+        // Between boots: edits the saved daily task as an earlier day (or the player's clock) left it.
+        private static void EditSave(Game game, Action<JsonNode> edit)
+        {
+            JsonNode save = Save(game);
+            edit(save["DailyTask"]);
+            File.WriteAllText(Path.Combine(game.SaveFolder, "PlayerData.json"), save.ToJsonString());
+        }
+
+        private static void SetDay(Game game, int day, string state, string sixDays, int daysAgo)
+        {
+            game.Run("quit");
+            EditSave(game, task =>
+            {
+                task["CurrentDays"] = day;
+                task["TaskState"] = state;
+                task["CurrentFiveDays"] = sixDays;
+                task["LastDate"] = DateTime.Now.AddDays(-daysAgo).ToString();
+            });
+            game.Boot();
+        }
+
+        private static void CompleteToday()
+        {
+            int id = DailyTaskManager.Instance.CurrentTaskId;
+            DailyTaskManager.Instance.Check(TaskPoolData.Instance.GetTaskType(id), TaskPoolData.Instance.GetTargetCount(id));
+        }
+
+        [Fact]
+        public void ThePanelShowsDayOneAndItsTask()
+        {
+            using (Game game = new Game().Boot())
+            {
+                string screen = game.Run("click DailyTaskBtn\nwait 1\nshow");
+                string target = TaskPoolData.Instance.GetTargetCount(DailyTaskManager.Instance.CurrentTaskId).ToString();
+
+                Assert.Contains("panel: DailyTaskPanel", screen);
+                Assert.Contains("Days/Day1/Title/Text: 第1天", screen);
+                Assert.Matches("TaskDetail/Desc: [^X\\\\]*" + target, screen);
+                Assert.Contains("TaskDetail/Progress: 0/" + target, screen);
+                Assert.Contains("TaskDetail/LeftTime: 下一个任务", screen);
+                Assert.Contains("panel: MaininterfacePanel", game.Run("click DailyCloseBtn\nwait 1\nshow"));
+                Assert.Equal(0, game.Errors);
+            }
+        }
+
+        [Fact]
+        public void ARunThatMeetsTheTargetCompletesTheDayAndGrantsItsAwards()
+        {
+            using (Game game = new Game().Boot())
+            {
+                // Day 1's task is 1000 coins, 999 of them collected by earlier runs: the run's first coin meets it.
+                game.Run("quit");
+                EditSave(game, task => { task["CurrentFiveTaskId"] = "1|2|3|4|5|6"; task["CurrentTaskCompleteCount"] = 999; });
+                game.Boot();
+
+                Assert.Contains("TaskCompleteTipItem/Text", game.Run("click StartBtn" + string.Concat(Enumerable.Repeat("\nwait 1\nshow", 10))));
+                JsonNode save = Save(game);
+                Assert.Equal("Complete", (string)save["DailyTask"]["TaskState"]);
+                Assert.Equal(100, (int)save["Prop"]["Energy"]);
+                Assert.Equal(1, (int)save["Prop"]["Key"]);
+                Assert.Equal(0, game.Errors);
+            }
+        }
+
+        [Fact]
+        public void TheNextDayOpensDayTwo()
+        {
+            using (Game game = new Game().Boot())
+            {
+                SetDay(game, 1, "Complete", "1|2|3|4|5|15", 1);
+                string screen = game.Run("click DailyTaskBtn\nshow");
+
+                Assert.DoesNotContain("Days/Day1/A1", screen);
+                Assert.Contains("Days/Day2/A1/Count: 150", screen);
+                Assert.Equal(2, (int)Save(game)["DailyTask"]["CurrentDays"]);
+                Assert.Equal("Running", (string)Save(game)["DailyTask"]["TaskState"]);
+                Assert.Equal(0, game.Errors);
+            }
+        }
+
+        [Fact]
+        public void AMakeUpTakesItsKeysAndCompletesTheMissedDay()
+        {
+            using (Game game = new Game().Boot())
+            {
+                PlayerData.Instance.SetPropNum(PropType.Key, 5);
+                SetDay(game, 1, "Complete", "1|2|3|4|5|15", 2);
+                Assert.Contains("MissDetail/Cost: 5", game.Run("click DailyTaskBtn\nshow"));
+
+                // The cells drawn complete add their days' awards (a key each) meanwhile: count only what is taken.
+                int keys = PlayerData.Instance.GetPropNum(PropType.Key), taken = 0;
+                PlayerData.Instance.KeyChangeEvent += n => { taken += Math.Max(0, keys - n); keys = n; };
+                game.Run("click SureCostBtn");
+
+                Assert.Equal(5, taken);
+                Assert.Equal(3, (int)Save(game)["DailyTask"]["CurrentDays"]);
+                Assert.Equal("Running", (string)Save(game)["DailyTask"]["TaskState"]);
+                Assert.Equal(0, game.Errors);
+            }
+        }
+
+        [Fact]
+        public void AGiveUpGoesBackToDayOne()
+        {
+            using (Game game = new Game().Boot())
+            {
+                SetDay(game, 1, "Running", "1|2|3|4|5|15", 2);
+                Assert.Contains("MissDetail/Cost: 10", game.Run("click DailyTaskBtn\nshow"));
+
+                string screen = game.Run("click CancelCostBtn\nshow");
+
+                Assert.Contains("TaskDetail/Progress", screen);
+                Assert.Equal(1, (int)Save(game)["DailyTask"]["CurrentDays"]);
+                Assert.Equal("Running", (string)Save(game)["DailyTask"]["TaskState"]);
+                Assert.Equal(0, game.Errors);
+            }
+        }
+
+        [Fact]
+        public void ClaimingTheChestOfDay15OpensTheChestRewardScreen()
+        {
+            using (Game game = new Game().Boot())
+            {
+                SetDay(game, 15, "Running", "10|11|12|13|14|15", 0);
+                CompleteToday();
+                Assert.True(PlayerData.Instance.GetRewardJewelTreasureState());
+
+                string screen = game.Run("click DailyTaskBtn\nclick SuperReward\nwait 1\nshow");
+
+                Assert.Contains("panel: TreasureWinningPanel", screen);
+                Assert.False(PlayerData.Instance.GetRewardJewelTreasureState());
+                Assert.Equal(0, game.Errors);
+            }
+        }
+
+        // Each day's window of five cells (its first day): five days from day 1, then windows starting the day
+        // before, the one ending at day 15 for days 14 and 15, the one ending at day 30 from day 28.
+        [Fact]
+        public void WalkingTheCalendarDayByDayGivesEachDayItsWindow()
+        {
+            int[] windowStart = { 1, 1, 1, 1, 1, 5, 5, 5, 5, 9, 9, 9, 9, 10, 10, 15, 15, 15, 15, 19, 19, 19, 19, 23, 23, 23, 23, 25, 25, 25 };
+            using (Game game = new Game().Boot())
+            {
+                for (int day = 1; day <= 30; day++)
+                {
+                    if (day > 1)
+                    {
+                        game.Run("quit");
+                        EditSave(game, task => task["LastDate"] = DateTime.Parse((string)task["LastDate"]).AddDays(-1).ToString());
+                        game.Boot();
+                    }
+                    Assert.Equal(day, DailyTaskManager.Instance.currentDays);
+                    Assert.Equal(windowStart[day - 1], DailyTaskManager.Instance.currentSixDays[0]);
+                    game.Run("click DailyTaskBtn");
+                    CompleteToday();
+                }
+                Assert.Equal(0, game.Errors);
+            }
+        }
+
+        [Fact]
+        public void AMovedWindowDrawsThreeNewTasksIntoItsLastThreeDays()
+        {
+            using (Game game = new Game().Boot())
+            {
+                int[] before = PlayerData.Instance.GetCurrentSixTaskId().ToArray();
+                SetDay(game, 5, "Complete", "1|2|3|4|5|15", 1);
+                int[] after = PlayerData.Instance.GetCurrentSixTaskId().ToArray();
+
+                Assert.Equal(before.Take(3), after.Take(3));
+                Assert.Empty(after.Skip(3).Intersect(before));
+                Assert.Equal(3, after.Skip(3).Distinct().Count());
+            }
+        }
+
+        // Two days on: one day missed costs 5 keys up to day 15 and 10 after, two days 10 and 20; days 16 and 17
+        // come after the window ending at day 15.
+        [Theory]
+        [InlineData(1, "Complete", "1|2|3|4|5|15", 3, 1, 5)]
+        [InlineData(1, "Running", "1|2|3|4|5|15", 3, 1, 10)]
+        [InlineData(14, "Complete", "10|11|12|13|14|15", 16, 14, 10)]
+        [InlineData(15, "Complete", "10|11|12|13|14|15", 17, 15, 10)]
+        [InlineData(16, "Running", "15|16|17|18|19|15", 18, 15, 20)]
+        public void AMakeUpCostsFiveKeysADayUpToDay15AndTenAfter(int day, string state, string sixDays, int today, int windowStart, int cost)
+        {
+            using (Game game = new Game().Boot())
+            {
+                SetDay(game, day, state, sixDays, 2);
+
+                Assert.Equal(today, DailyTaskManager.Instance.currentDays);
+                Assert.Equal(windowStart, DailyTaskManager.Instance.currentSixDays[0]);
+                Assert.Contains("MissDetail/Cost: " + cost, game.Run("click DailyTaskBtn\nshow"));
+                Assert.Equal(0, game.Errors);
+            }
+        }
+    }
+}
