@@ -134,6 +134,7 @@ public class Building3DItemUpgradeEffect1 : Building3DItemUpgradeEffectBase
             return false;
         });
 
+        buildingItem.AfterUpgrade();
         BuildingUpgrade3DController.Instance.AfterUpgrade();
 
 

@@ -375,6 +375,7 @@ public class MaininterfacePanel : PanelBase
         }
         else 
         {
+            PlayerData.Instance.ReducePropNum(unlockbuildingCostType, unlockBuildingCostCount);
             BuildingDetailPanel.Instance.UnlockCurrentBuildUnit();
             GrayScaleEffect.Instance.TurnOffGrayScale();
             GlowEffectControl.Instance.TurnOnGlowEffect();
