@@ -56,9 +56,9 @@ namespace GameTests
                 game.Run("click SettingBtn\nwait 1\nclick LowToggle\nclick SettingCloseBtn\nwait 1");
                 Assert.False(GlowEffectControl.Instance.shaderGlow.TurnOnEffect);
                 Assert.Contains("\"QualityLevel\":\"Low\"", Setting(game));
-                game.Run("quit");
 
-                game.Boot().Run("click SettingBtn\nwait 1\nclick HighToggle\nclick SettingCloseBtn\nwait 1");
+                // One quality toggle is on at a time: High turns Low off.
+                game.Run("click SettingBtn\nwait 1\nclick HighToggle\nclick SettingCloseBtn\nwait 1");
                 Assert.True(GlowEffectControl.Instance.shaderGlow.TurnOnEffect);
                 Assert.Contains("\"QualityLevel\":\"High\"", Setting(game));
                 Assert.Equal(0, game.Errors);

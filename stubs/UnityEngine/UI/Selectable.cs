@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.UI's Selectable, Button and Toggle (engine): pointer methods, onClick, isOn.
+// Stand-in for UnityEngine.UI's Selectable, Button, Toggle and ToggleGroup (engine): pointer methods, onClick, isOn,
+// and one toggle on at a time in a group.
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -55,7 +56,9 @@ namespace UnityEngine.UI
 
         private bool m_IsOn;
 
-        // Setting a new value calls onValueChanged, as in the engine.
+        public ToggleGroup group;
+
+        // Setting a new value turns the others of its group off when it is on, then calls onValueChanged.
         public bool isOn
         {
             get => m_IsOn;
@@ -66,15 +69,37 @@ namespace UnityEngine.UI
                     return;
                 }
                 m_IsOn = value;
+                if (value && group != null)
+                {
+                    group.TurnOthersOff(this);
+                }
                 onValueChanged.Invoke(value);
             }
         }
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (IsPressable())
+            // The one toggle on in a group stays on unless the group allows none.
+            if (IsPressable() && !(isOn && group != null && !group.allowSwitchOff))
             {
                 isOn = !isOn;
+            }
+        }
+    }
+
+    public class ToggleGroup : UIBehaviour
+    {
+        public bool allowSwitchOff;
+
+        // The group's toggles are those below it that name it.
+        internal void TurnOthersOff(Toggle on)
+        {
+            foreach (Toggle toggle in GetComponentsInChildren<Toggle>(true))
+            {
+                if (toggle != on && toggle.group == this)
+                {
+                    toggle.isOn = false;
+                }
             }
         }
     }
