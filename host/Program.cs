@@ -108,7 +108,8 @@ namespace Host
             EngineLoop.Frame();
         }
 
-        // The screen: the open panel, the text of every active Text under the canvases, and the runner in a run.
+        // The screen: the open panel, the text of every active Text and the fill of every active gauge (ImageFillAmount)
+        // under the canvases, and the runner in a run: its position, lane, state, stun and the scene of its road.
         public static string Show()
         {
             StringBuilder screen = new StringBuilder();
@@ -119,13 +120,18 @@ namespace Host
                 {
                     screen.AppendLine(Path(text.transform) + ": " + text.text);
                 }
+                foreach (ImageFillAmount gauge in canvas.GetComponentsInChildren<ImageFillAmount>())
+                {
+                    screen.AppendLine(Path(gauge.transform) + ": fill " + gauge.image.fillAmount.ToString("0.00"));
+                }
             }
             if (SingletonBase<GameData>.Instance.IsRunning)
             {
                 GameObject runner = PlayerController.Instance.gameObject;
                 screen.AppendLine("runner: position " + runner.transform.position
                     + " lane " + runner.GetComponent<PlayerLaneController>().curLaneType
-                    + " state " + runner.GetComponent<PlayerMoveController>().playerState);
+                    + " state " + runner.GetComponent<PlayerMoveController>().playerState
+                    + (PlayerController.Instance.isDizz ? " stunned" : "") + " scene " + FogController.Instance.curFogSceneType);
             }
             return screen.ToString();
         }

@@ -40,6 +40,7 @@ public class GameEndingScorePanel : PanelBase
         {
             SingletonBase<PlayerData>.Instance.ReducePropNum(PropType.Key, costKeyCount);
 
+            SingletonBase<PlayerData>.Instance.AddPropNum(PropType.Energy, SingletonBase<GameData>.Instance.EnergyCount);
             SingletonBase<GameData>.Instance.EnergyCount *= 2;
 
             costKeyCount = SingletonBase<GameData>.Instance.EnergyCount / 60 + 1;
