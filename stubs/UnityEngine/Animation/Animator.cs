@@ -76,14 +76,10 @@ namespace UnityEngine
     {
         private readonly string fullName;
 
-        internal AnimatorStateInfo(string fullName, float time, float length)
+        internal AnimatorStateInfo(string fullName)
         {
             this.fullName = fullName;
-            normalizedTime = length > 0f ? time / length : 0f;
         }
-
-        // The loops done so far: 0.5 is halfway through the first.
-        public float normalizedTime { get; }
 
         // Matches the full name ("BaseLayer.run") or the state's own name ("run").
         public bool IsName(string name)
@@ -172,7 +168,7 @@ namespace UnityEngine
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            return current == null ? default : new AnimatorStateInfo(current.name, stateTime, current.length);
+            return current == null ? default : new AnimatorStateInfo(current.name);
         }
 
         // This animator's own instances of the controller's behaviours of type T.
@@ -386,8 +382,8 @@ namespace UnityEngine
                 List<StateMachineBehaviour> list = new List<StateMachineBehaviour>();
                 foreach (string typeName in state.behaviours ?? new string[0])
                 {
-                    Type type = FindBehaviourType(typeName);
-                    if (type == null)
+                    Type type = ViewLoader.FindType(typeName);
+                    if (type == null || !typeof(StateMachineBehaviour).IsAssignableFrom(type))
                     {
                         Debug.LogError("StateMachineBehaviour type not found: " + typeName);
                         continue;
@@ -397,19 +393,6 @@ namespace UnityEngine
                 behaviours[state] = list;
             }
             return behaviours;
-        }
-
-        private static Type FindBehaviourType(string typeName)
-        {
-            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
-            {
-                Type type = assembly.GetType(typeName, false);
-                if (type != null && typeof(StateMachineBehaviour).IsAssignableFrom(type))
-                {
-                    return type;
-                }
-            }
-            return null;
         }
     }
 }

@@ -53,10 +53,6 @@ namespace UnityEngine
 
         public void SetTexture(string propertyName, Texture value) => properties[propertyName] = value;
 
-        public float GetFloat(string propertyName) => properties.TryGetValue(propertyName, out object v) && v is float f ? f : 0f;
-
-        public Vector4 GetVector(string propertyName) => properties.TryGetValue(propertyName, out object v) && v is Vector4 c ? c : default;
-
         public void EnableKeyword(string keyword) => keywords.Add(keyword);
 
         public void DisableKeyword(string keyword) => keywords.Remove(keyword);

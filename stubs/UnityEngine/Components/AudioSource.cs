@@ -1,5 +1,5 @@
-// Stand-in for the engine's AudioSource (UnityEngine): no sound device; it keeps its clip, settings and whether it
-// is playing.
+// Stand-in for the engine's AudioSource (UnityEngine): no sound device, so Play and Stop have nothing to do; it keeps
+// its clip and settings.
 namespace UnityEngine
 {
     public class AudioSource : Behaviour
@@ -16,10 +16,12 @@ namespace UnityEngine
             set => m_Volume = Mathf.Clamp01(value);
         }
 
-        public bool isPlaying { get; private set; }
+        public void Play()
+        {
+        }
 
-        public void Play() => isPlaying = clip != null;
-
-        public void Stop() => isPlaying = false;
+        public void Stop()
+        {
+        }
     }
 }

@@ -63,7 +63,7 @@ namespace UnityEngine
         {
             if (!EngineLoop.QuitRequested)
             {
-                EngineLoop.SendToRunning("OnApplicationQuit", null);
+                EngineLoop.SendToRunning("OnApplicationQuit");
                 EngineLoop.QuitRequested = true;
             }
         }

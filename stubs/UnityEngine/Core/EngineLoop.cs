@@ -65,16 +65,14 @@ namespace UnityEngine
             }
         }
 
-        // OnApplicationPause(paused) to the scripts of running objects, as when the app goes to the background.
-        public static void Pause(bool paused) => SendToRunning("OnApplicationPause", paused);
-
-        internal static void SendToRunning(string message, object arg)
+        // The message to the scripts of running objects.
+        internal static void SendToRunning(string message)
         {
             foreach (MonoBehaviour mb in MonoBehaviour.all.ToArray())
             {
                 if (!mb.destroyed && mb.gameObject.Running)
                 {
-                    mb.Call(message, arg);
+                    mb.Call(message);
                 }
             }
         }

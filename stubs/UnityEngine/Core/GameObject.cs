@@ -211,23 +211,6 @@ namespace UnityEngine
             return default;
         }
 
-        // Calls the method on every script of this object that has it; an error when none has it, if required.
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool received = false;
-            foreach (Component c in components.ToArray())
-            {
-                if (c is MonoBehaviour mb && !mb.destroyed && mb.TryCall(methodName, value, out object _))
-                {
-                    received = true;
-                }
-            }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
-            }
-        }
-
         // An active object in the scene by name, or by path ("A/B"; "/A/B" from a root).
         public static GameObject Find(string name)
         {

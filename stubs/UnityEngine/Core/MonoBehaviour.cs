@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.MonoBehaviour (engine): a script. Its message methods (Awake, OnEnable, Start, Update,
-// LateUpdate, OnDisable, OnDestroy, OnApplicationPause, OnApplicationQuit), public or not, are found by name and
-// called by the frame loop; coroutines, Invoke by name. An exception in a script is logged and the frame goes on.
+// LateUpdate, OnDisable, OnDestroy, OnApplicationQuit), public or not, are found by name and called by the frame
+// loop; coroutines, Invoke by name. An exception in a script is logged and the frame goes on.
 using System;
 using System.Collections;
 using System.Collections.Generic;

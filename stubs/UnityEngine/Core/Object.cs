@@ -143,7 +143,7 @@ namespace UnityEngine
             return go;
         }
 
-        private static object Create(Type type)
+        internal static object Create(Type type)
         {
             try
             {
@@ -170,11 +170,9 @@ namespace UnityEngine
             for (Type t = type; t != null && t != typeof(object) && t != typeof(Object) && t != typeof(Component)
                 && t != typeof(Behaviour) && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject); t = t.BaseType)
             {
-                bool engine = t.Assembly == typeof(Object).Assembly;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && Serializable(f.FieldType)
-                        && (engine || f.IsPublic || f.IsDefined(typeof(SerializeField))))
+                    if (Serialized(f) && Serializable(f.FieldType))
                     {
                         fields.Add(f);
                     }
@@ -183,6 +181,10 @@ namespace UnityEngine
             fieldCache[type] = fields;
             return fields;
         }
+
+        // The rule for one field, whatever its type; the view loader sets no other field.
+        internal static bool Serialized(FieldInfo f) => !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute))
+            && (f.DeclaringType.Assembly == typeof(Object).Assembly || f.IsPublic || f.IsDefined(typeof(SerializeField)));
 
         private static bool Serializable(Type t)
         {

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Resources, TextAsset and ScriptableObject (engine): assets by path under Resources/
-// beside the program; text assets read here, views and other assets through the view loader's hook.
+// beside the program; text assets read here, views and other assets through the view loader.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,18 +8,14 @@ namespace UnityEngine
 {
     public static class Resources
     {
-        // THE VIEW LOADER'S HOOK: (path, type) -> the asset at Resources/<path> of that type, or null. Asked for
-        // every type but TextAsset; for a component type it is asked for typeof(GameObject) and the component
-        // is taken from the GameObject it returns; a plain Load(path) asks for typeof(Object).
-        public static Func<string, Type, Object> ViewLoader;
-
-        private static string Root => Path.Combine(AppContext.BaseDirectory, "Resources");
+        internal static string Root => Path.Combine(AppContext.BaseDirectory, "Resources");
 
         public static Object Load(string path) => Load(path, typeof(Object));
 
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 
-        // Null when there is no such asset.
+        // Null when there is no such asset. The view loader is asked for every type but TextAsset; for a component
+        // type it is asked for the GameObject, and the component is taken from it.
         public static Object Load(string path, Type type)
         {
             if (type == typeof(TextAsset))
@@ -27,7 +23,7 @@ namespace UnityEngine
                 return LoadText(path);
             }
             bool component = typeof(Component).IsAssignableFrom(type);
-            Object found = ViewLoader?.Invoke(path, component ? typeof(GameObject) : type);
+            Object found = ViewLoader.Load(path, component ? typeof(GameObject) : type);
             if (component && found is GameObject go)
             {
                 found = go.GetComponent(type);

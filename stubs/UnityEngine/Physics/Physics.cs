@@ -28,27 +28,22 @@ namespace UnityEngine
 
     public static class Physics
     {
-        private const int DefaultRaycastLayers = ~(1 << 2);
-
         // Trigger pairs that overlapped in the last step.
         private static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity,
-            int layerMask = DefaultRaycastLayers)
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
         {
             return Raycast(new Ray(origin, direction), out RaycastHit _, maxDistance, layerMask);
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo,
-            float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
         }
 
         // The nearest box collider (trigger or not) on a layer in the mask that the ray enters within
         // maxDistance; a box the ray starts inside is not hit, as in the engine.
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity,
-            int layerMask = DefaultRaycastLayers)
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             hitInfo = default;
             bool hit = false;
@@ -99,10 +94,6 @@ namespace UnityEngine
             List<Collider> live = new List<Collider>();
             foreach (GameObject go in GameObject.all)
             {
-                if (!go.activeInHierarchy)
-                {
-                    continue;
-                }
                 foreach (Component c in go.components)
                 {
                     if (c is Collider collider && collider.Live)

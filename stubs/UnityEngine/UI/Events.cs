@@ -1,15 +1,11 @@
-// Stand-in for UnityEngine.Events (engine): UnityAction and UnityEvent: the calls wired in the editor (kept as data,
-// so Instantiate copies them and points them at the clones), then the listeners added at run time, in order.
+// Stand-in for UnityEngine.Events (engine): UnityEvent and the calls wired to it in the editor (kept as data, so
+// Instantiate copies them and points them at the clones).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
-
-    public delegate void UnityAction<T0>(T0 arg0);
-
     // A call wired in the editor: a method of the target, by name.
     [Serializable]
     public class PersistentCall
@@ -20,7 +16,7 @@ namespace UnityEngine.Events
 
     public abstract class UnityEventBase
     {
-        // The editor-wired calls (a view's "onClick": [...]); serialized, unlike the run-time listeners.
+        // The editor-wired calls (a view's "onClick": [...]), serialized.
         internal List<PersistentCall> persistentCalls = new List<PersistentCall>();
 
         internal void AddPersistentListener(Object target, string methodName) =>
@@ -78,34 +74,11 @@ namespace UnityEngine.Events
 
     public class UnityEvent : UnityEventBase
     {
-        private readonly List<UnityAction> listeners = new List<UnityAction>();
-
-        public void AddListener(UnityAction call) => listeners.Add(call);
-
-        // A copy is walked, so a listener may add or remove listeners.
-        public void Invoke()
-        {
-            InvokePersistent(null, null);
-            foreach (UnityAction call in listeners.ToArray())
-            {
-                call();
-            }
-        }
+        public void Invoke() => InvokePersistent(null, null);
     }
 
     public class UnityEvent<T0> : UnityEventBase
     {
-        private readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
-
-        public void AddListener(UnityAction<T0> call) => listeners.Add(call);
-
-        public void Invoke(T0 arg0)
-        {
-            InvokePersistent(typeof(T0), arg0);
-            foreach (UnityAction<T0> call in listeners.ToArray())
-            {
-                call(arg0);
-            }
-        }
+        public void Invoke(T0 arg0) => InvokePersistent(typeof(T0), arg0);
     }
 }

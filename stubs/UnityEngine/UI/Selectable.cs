@@ -79,8 +79,8 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            // The one toggle on in a group stays on unless the group allows none.
-            if (IsPressable() && !(isOn && group != null && !group.allowSwitchOff))
+            // The one toggle on in a group stays on.
+            if (IsPressable() && !(isOn && group != null))
             {
                 isOn = !isOn;
             }
@@ -89,8 +89,6 @@ namespace UnityEngine.UI
 
     public class ToggleGroup : UIBehaviour
     {
-        public bool allowSwitchOff;
-
         // The group's toggles are those below it that name it.
         internal void TurnOthersOff(Toggle on)
         {
