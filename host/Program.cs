@@ -100,11 +100,12 @@ namespace Host
                 case "down": by = new Vector2(0, -Screen.height / 4f); break;
                 default: throw new ArgumentException("swipe left|right|up|down");
             }
+            Vector2 to = new Vector2(from.x + by.x, from.y + by.y);
             EngineLoop.SetTouches(new Touch { position = from, phase = TouchPhase.Began });
             EngineLoop.Frame();
-            EngineLoop.SetTouches(new Touch { position = new Vector2(from.x + by.x, from.y + by.y), phase = TouchPhase.Moved });
+            EngineLoop.SetTouches(new Touch { position = to, phase = TouchPhase.Moved });
             EngineLoop.Frame();
-            EngineLoop.SetTouches(new Touch { position = new Vector2(from.x + by.x, from.y + by.y), phase = TouchPhase.Ended });
+            EngineLoop.SetTouches(new Touch { position = to, phase = TouchPhase.Ended });
             EngineLoop.Frame();
         }
 

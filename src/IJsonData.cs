@@ -178,17 +178,6 @@ public class IJsonData<T> : SingletonBase<T> where T : new()
             return result;
         }
 
-        List<object> list = value as List<object>;
-        if (list != null)
-        {
-            List<object> result = new List<object>(list.Count);
-            for (int i = 0; i < list.Count; i++)
-            {
-                result.Add(Normalize(list[i]));
-            }
-            return result;
-        }
-
         if (value is long)
         {
             long number = (long)value;

@@ -31,22 +31,22 @@ namespace DG.Tweening
 
         public static Tweener To(DOGetter<Color> getter, DOSetter<Color> setter, Color endValue, float duration)
         {
-            return Add(new TweenerCore<Color, Color, NoOptions>(getter, setter, endValue, duration, v => v, Interpolate.Lerp, Interpolate.Add));
+            return Add(new TweenerCore<Color, Color, NoOptions>(getter, setter, endValue, duration, v => v, Interpolate.Lerp, (a, b) => a + b));
         }
 
         public static Tweener To(DOGetter<Vector4> getter, DOSetter<Vector4> setter, Vector4 endValue, float duration)
         {
-            return Add(new TweenerCore<Vector4, Vector4, NoOptions>(getter, setter, endValue, duration, v => v, Interpolate.Lerp, Interpolate.Add));
+            return Add(new TweenerCore<Vector4, Vector4, NoOptions>(getter, setter, endValue, duration, v => v, Interpolate.Lerp, (a, b) => a + b));
         }
 
         public static Tweener To(DOGetter<ColorWrapper> getter, DOSetter<ColorWrapper> setter, Color endValue, float duration)
         {
-            return Add(new TweenerCore<ColorWrapper, Color, NoOptions>(getter, setter, endValue, duration, v => v.value, (a, b, t) => Interpolate.Lerp(a, b, t), Interpolate.Add));
+            return Add(new TweenerCore<ColorWrapper, Color, NoOptions>(getter, setter, endValue, duration, v => v.value, (a, b, t) => Interpolate.Lerp(a, b, t), (a, b) => a + b));
         }
 
         public static Tweener To(DOGetter<Vector4Wrapper> getter, DOSetter<Vector4Wrapper> setter, Vector4 endValue, float duration)
         {
-            return Add(new TweenerCore<Vector4Wrapper, Vector4, NoOptions>(getter, setter, endValue, duration, v => v.value, (a, b, t) => Interpolate.Lerp(a, b, t), Interpolate.Add));
+            return Add(new TweenerCore<Vector4Wrapper, Vector4, NoOptions>(getter, setter, endValue, duration, v => v.value, (a, b, t) => Interpolate.Lerp(a, b, t), (a, b) => a + b));
         }
 
         public static Sequence Sequence()
@@ -76,8 +76,8 @@ namespace DG.Tweening
         }
 
         /// <summary>
-        /// Kills every running tween, calling no OnComplete, and returns how many (a test calls it after
-        /// EngineLoop.Reset, so no tween of the last boot runs on into the next).
+        /// Kills every running tween, calling no OnComplete, and returns how many (the start's boot calls it
+        /// after EngineLoop.Reset, so no tween of the last boot runs on into the next).
         /// </summary>
         public static int KillAll()
         {
@@ -91,19 +91,11 @@ namespace DG.Tweening
         }
 
         /// <summary>
-        /// True when a running tween has the given id or target (and, if asked, is not paused).
+        /// True when a running tween has the given id or target.
         /// </summary>
-        public static bool IsTweening(object targetOrId, bool alsoCheckIfIsPlaying = false)
+        public static bool IsTweening(object targetOrId)
         {
-            foreach (Tween t in Find(targetOrId))
-            {
-                if (!alsoCheckIfIsPlaying || t.isPlaying)
-                {
-                    return true;
-                }
-            }
-
-            return false;
+            return Find(targetOrId).Count > 0;
         }
 
         /// <summary>

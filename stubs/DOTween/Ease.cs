@@ -53,7 +53,7 @@ namespace DG.Tweening
     }
 
     /// <summary>
-    /// Unclamped linear interpolation and sums of the tweened value types.
+    /// Unclamped linear interpolation of the tweened value types, and the shortest rotation.
     /// </summary>
     internal static class Interpolate
     {
@@ -81,21 +81,6 @@ namespace DG.Tweening
         internal static Color Lerp(Color a, Color b, float t)
         {
             return new Color(Lerp(a.r, b.r, t), Lerp(a.g, b.g, t), Lerp(a.b, b.b, t), Lerp(a.a, b.a, t));
-        }
-
-        internal static Vector3 Add(Vector3 a, Vector3 b)
-        {
-            return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
-        }
-
-        internal static Vector4 Add(Vector4 a, Vector4 b)
-        {
-            return new Vector4(a.x + b.x, a.y + b.y, a.z + b.z, a.w + b.w);
-        }
-
-        internal static Color Add(Color a, Color b)
-        {
-            return new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a);
         }
 
         /// <summary>

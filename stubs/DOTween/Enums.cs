@@ -18,13 +18,12 @@ namespace DG.Tweening
     }
 
     /// <summary>
-    /// Restart jumps back to the start, Yoyo plays back and forth, Incremental goes on from each end.
+    /// Restart jumps back to the start, Yoyo plays back and forth.
     /// </summary>
     public enum LoopType
     {
         Restart,
-        Yoyo,
-        Incremental
+        Yoyo
     }
 
     /// <summary>

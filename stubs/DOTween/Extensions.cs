@@ -118,12 +118,12 @@ namespace DG.Tweening
         /// </summary>
         public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration)
         {
-            return Float(target, () => target.localPosition.x, x =>
+            return Targeted(target, DOTween.To(() => target.localPosition.x, x =>
             {
                 Vector3 p = target.localPosition;
                 p.x = x;
                 target.localPosition = p;
-            }, endValue, duration);
+            }, endValue, duration));
         }
 
         /// <summary>
@@ -131,12 +131,12 @@ namespace DG.Tweening
         /// </summary>
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration)
         {
-            return Float(target, () => target.localPosition.y, y =>
+            return Targeted(target, DOTween.To(() => target.localPosition.y, y =>
             {
                 Vector3 p = target.localPosition;
                 p.y = y;
                 target.localPosition = p;
-            }, endValue, duration);
+            }, endValue, duration));
         }
 
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
@@ -149,11 +149,9 @@ namespace DG.Tweening
         /// </summary>
         public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
-            var t = new TweenerCore<Vector3, Vector3, NoOptions>(() => target.localEulerAngles, x => target.localEulerAngles = x,
-                endValue, duration, v => v, Interpolate.Lerp, Interpolate.Add);
+            TweenerCore<Vector3, Vector3, NoOptions> t = Vector(target, () => target.localEulerAngles, x => target.localEulerAngles = x, endValue, duration);
             t.fixEnd = Interpolate.ShortestRotation;
-            t.target = target;
-            return DOTween.Add(t);
+            return t;
         }
 
         /// <summary>
@@ -161,16 +159,12 @@ namespace DG.Tweening
         /// </summary>
         public static Tweener DOShakePosition(this Transform target, float duration, float strength = 1, int vibrato = 10, float randomness = 90)
         {
-            var t = new ShakeTweener(() => target.localPosition, x => target.localPosition = x, duration, strength, vibrato);
-            t.target = target;
-            return DOTween.Add(t);
+            return Targeted(target, DOTween.Add(new ShakeTweener(() => target.localPosition, x => target.localPosition = x, duration, strength, vibrato)));
         }
 
         public static Tweener DOColor(this Image target, Color endValue, float duration)
         {
-            var t = new TweenerCore<Color, Color, NoOptions>(() => target.color, x => target.color = x, endValue, duration, v => v, Interpolate.Lerp, Interpolate.Add);
-            t.target = target;
-            return DOTween.Add(t);
+            return Targeted(target, DOTween.To(() => target.color, x => target.color = x, endValue, duration));
         }
 
         /// <summary>
@@ -181,18 +175,15 @@ namespace DG.Tweening
             return DOTween.Kill(target, complete);
         }
 
-        static Tweener Vector(Component target, DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration)
+        static TweenerCore<Vector3, Vector3, NoOptions> Vector(Component target, DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration)
         {
-            var t = new TweenerCore<Vector3, Vector3, NoOptions>(getter, setter, endValue, duration, v => v, Interpolate.Lerp, Interpolate.Add);
-            t.target = target;
-            return DOTween.Add(t);
+            return Targeted(target, DOTween.Add(new TweenerCore<Vector3, Vector3, NoOptions>(getter, setter, endValue, duration, v => v, Interpolate.Lerp, (a, b) => a + b)));
         }
 
-        static Tweener Float(Component target, DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
+        static T Targeted<T>(Component target, T t) where T : Tween
         {
-            var t = new TweenerCore<float, float, FloatOptions>(getter, setter, endValue, duration, v => v, Interpolate.Lerp, (a, b) => a + b);
             t.target = target;
-            return DOTween.Add(t);
+            return t;
         }
     }
 }

@@ -92,7 +92,7 @@ namespace DG.Tweening
     public abstract class Tweener : Tween
     {
         /// <summary>
-        /// The eased fraction of the given time of the given loop; Incremental loops add the loop index.
+        /// The eased fraction of the given time of the given loop.
         /// </summary>
         internal float Evaluate(int loop, float time)
         {
@@ -101,8 +101,7 @@ namespace DG.Tweening
                 time = duration - time;
             }
 
-            float e = EaseManager.Evaluate(easeType, duration > 0 ? time / duration : 1);
-            return loopType == LoopType.Incremental ? e + loop : e;
+            return EaseManager.Evaluate(easeType, duration > 0 ? time / duration : 1);
         }
     }
 
@@ -134,9 +133,9 @@ namespace DG.Tweening
             for (int i = 1; i < count; i++)
             {
                 var dir = new Vector3(UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f));
-                float len = (float)Math.Sqrt(dir.x * dir.x + dir.y * dir.y + dir.z * dir.z);
+                float len = dir.magnitude;
                 float scale = len > 0 ? strength * (1f - (float)i / count) / len : 0;
-                points.Add(new Vector3(start.x + dir.x * scale, start.y + dir.y * scale, start.z + dir.z * scale));
+                points.Add(start + dir * scale);
             }
 
             points.Add(start);

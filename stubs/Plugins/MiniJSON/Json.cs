@@ -72,8 +72,8 @@ namespace MiniJSON
         }
 
         /// <summary>
-        /// Dictionaries become objects (keys as strings), lists and arrays become arrays; numbers, strings,
-        /// bools and null as they are; anything else as its ToString() text.
+        /// Dictionaries become objects (keys as strings), lists and arrays become arrays; numbers (int, long,
+        /// float, double), strings, bools and null as they are; anything else as its ToString() text.
         /// </summary>
         public static string Serialize(object obj)
         {
@@ -94,7 +94,7 @@ namespace MiniJSON
             {
                 writer.WriteNullValue();
             }
-            else if (value is string || value is char)
+            else if (value is string)
             {
                 writer.WriteStringValue(value.ToString());
             }
@@ -125,15 +125,11 @@ namespace MiniJSON
             {
                 writer.WriteNumberValue((float)value);
             }
-            else if (value is double || value is decimal)
+            else if (value is double)
             {
-                writer.WriteNumberValue(Convert.ToDouble(value));
+                writer.WriteNumberValue((double)value);
             }
-            else if (value is ulong)
-            {
-                writer.WriteNumberValue((ulong)value);
-            }
-            else if (value is int || value is long || value is uint || value is short || value is ushort || value is byte || value is sbyte)
+            else if (value is int || value is long)
             {
                 writer.WriteNumberValue(Convert.ToInt64(value));
             }
