@@ -26,7 +26,7 @@ namespace GameTests
             {
                 PlayerData.Instance.SetScoreHistoryRecord(4321);
                 game.Run("quit");
-                Assert.True(File.Exists(Path.Combine(game.SaveFolder, "PlayerData.json")));
+                Assert.True(File.Exists(game.SaveFile));
 
                 game.Boot();
 

@@ -22,7 +22,7 @@ namespace GameTests
                 Assert.Contains("CharacterDetailPanel/Name: 小红", game.Run("click CharacterRightBtn\nclick CharacterRightBtn\nshow"));
                 game.Run("click SelectBtn\nclick CharacterCloseBtn\nwait 1\nclick StartBtn\nwait 3");
 
-                Assert.Contains("\"SelectedModel\":201", File.ReadAllText(Path.Combine(game.SaveFolder, "PlayerData.json")));
+                Assert.Contains("\"SelectedModel\":201", File.ReadAllText(game.SaveFile));
                 Assert.StartsWith("Role2", PlayerController.Instance.GetComponentInChildren<AnimatorManager>().name);
                 Assert.Equal(0, game.Errors);
             }
@@ -37,7 +37,7 @@ namespace GameTests
                 string screen = game.Run("click CharacterBtn\nwait 1\nclick Props/Prop2/UpgradeBtn\nshow");
 
                 Assert.Contains("Props/Prop2/Count: 4个", screen);
-                string save = File.ReadAllText(Path.Combine(game.SaveFolder, "PlayerData.json"));
+                string save = File.ReadAllText(game.SaveFile);
                 Assert.Contains("\"1\":\"0|1|0|0\"", save);
                 Assert.Contains("\"Shield\":4", save);
                 Assert.Equal(0, game.Errors);

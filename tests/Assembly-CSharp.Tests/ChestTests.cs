@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -136,17 +134,13 @@ namespace GameTests
 
         private static int SavedProps(Game game)
         {
-            JsonObject props = JsonNode.Parse(File.ReadAllText(Path.Combine(game.SaveFolder, "PlayerData.json")))["Prop"].AsObject();
-            return props.Sum(p => (int)p.Value);
+            return game.Save()["Prop"].AsObject().Sum(p => (int)p.Value);
         }
 
         // Moves a saved open time back, as a player's clock would have gone on.
         private static void MoveBack(Game game, string key, double hours)
         {
-            string path = Path.Combine(game.SaveFolder, "PlayerData.json");
-            JsonNode save = JsonNode.Parse(File.ReadAllText(path));
-            save["Treasure"][key] = DateTime.Parse((string)save["Treasure"][key]).AddHours(-hours).ToString();
-            File.WriteAllText(path, save.ToJsonString());
+            game.EditSave("Treasure", treasure => treasure[key] = DateTime.Parse((string)treasure[key]).AddHours(-hours).ToString());
         }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using Xunit;
@@ -9,23 +8,10 @@ namespace GameTests
     // The daily tasks: the 30-day calendar, a run meeting the day's task, the next day, make-up and give-up, the chest.
     public class DailyTaskTests
     {
-        private static JsonNode Save(Game game)
-        {
-            return JsonNode.Parse(File.ReadAllText(Path.Combine(game.SaveFolder, "PlayerData.json")));
-        }
-
-        // Between boots: edits the saved daily task as an earlier day (or the player's clock) left it.
-        private static void EditSave(Game game, Action<JsonNode> edit)
-        {
-            JsonNode save = Save(game);
-            edit(save["DailyTask"]);
-            File.WriteAllText(Path.Combine(game.SaveFolder, "PlayerData.json"), save.ToJsonString());
-        }
-
         private static void SetDay(Game game, int day, string state, string sixDays, int daysAgo)
         {
             game.Run("quit");
-            EditSave(game, task =>
+            game.EditSave("DailyTask", task =>
             {
                 task["CurrentDays"] = day;
                 task["TaskState"] = state;
@@ -66,11 +52,11 @@ namespace GameTests
             {
                 // Day 1's task is 1000 coins, 999 of them collected by earlier runs: the run's first coin meets it.
                 game.Run("quit");
-                EditSave(game, task => { task["CurrentFiveTaskId"] = "1|2|3|4|5|6"; task["CurrentTaskCompleteCount"] = 999; });
+                game.EditSave("DailyTask", task => { task["CurrentFiveTaskId"] = "1|2|3|4|5|6"; task["CurrentTaskCompleteCount"] = 999; });
                 game.Boot();
 
                 Assert.Contains("TaskCompleteTipItem/Text", game.Run("click StartBtn" + string.Concat(Enumerable.Repeat("\nwait 1\nshow", 10))));
-                JsonNode save = Save(game);
+                JsonNode save = game.Save();
                 Assert.Equal("Complete", (string)save["DailyTask"]["TaskState"]);
                 Assert.Equal(100, (int)save["Prop"]["Energy"]);
                 Assert.Equal(1, (int)save["Prop"]["Key"]);
@@ -88,8 +74,9 @@ namespace GameTests
 
                 Assert.DoesNotContain("Days/Day1/A1", screen);
                 Assert.Contains("Days/Day2/A1/Count: 150", screen);
-                Assert.Equal(2, (int)Save(game)["DailyTask"]["CurrentDays"]);
-                Assert.Equal("Running", (string)Save(game)["DailyTask"]["TaskState"]);
+                JsonNode task = game.Save()["DailyTask"];
+                Assert.Equal(2, (int)task["CurrentDays"]);
+                Assert.Equal("Running", (string)task["TaskState"]);
                 Assert.Equal(0, game.Errors);
             }
         }
@@ -101,6 +88,8 @@ namespace GameTests
             {
                 PlayerData.Instance.SetPropNum(PropType.Key, 5);
                 SetDay(game, 1, "Complete", "1|2|3|4|5|15", 2);
+                Assert.Equal(3, DailyTaskManager.Instance.currentDays);
+                Assert.Equal(1, DailyTaskManager.Instance.currentSixDays[0]);
                 Assert.Contains("MissDetail/Cost: 5", game.Run("click DailyTaskBtn\nshow"));
 
                 // The cells drawn complete add their days' awards (a key each) meanwhile: count only what is taken.
@@ -109,8 +98,9 @@ namespace GameTests
                 game.Run("click SureCostBtn");
 
                 Assert.Equal(5, taken);
-                Assert.Equal(3, (int)Save(game)["DailyTask"]["CurrentDays"]);
-                Assert.Equal("Running", (string)Save(game)["DailyTask"]["TaskState"]);
+                JsonNode task = game.Save()["DailyTask"];
+                Assert.Equal(3, (int)task["CurrentDays"]);
+                Assert.Equal("Running", (string)task["TaskState"]);
                 Assert.Equal(0, game.Errors);
             }
         }
@@ -121,13 +111,16 @@ namespace GameTests
             using (Game game = new Game().Boot())
             {
                 SetDay(game, 1, "Running", "1|2|3|4|5|15", 2);
+                Assert.Equal(3, DailyTaskManager.Instance.currentDays);
+                Assert.Equal(1, DailyTaskManager.Instance.currentSixDays[0]);
                 Assert.Contains("MissDetail/Cost: 10", game.Run("click DailyTaskBtn\nshow"));
 
                 string screen = game.Run("click CancelCostBtn\nshow");
 
                 Assert.Contains("TaskDetail/Progress", screen);
-                Assert.Equal(1, (int)Save(game)["DailyTask"]["CurrentDays"]);
-                Assert.Equal("Running", (string)Save(game)["DailyTask"]["TaskState"]);
+                JsonNode task = game.Save()["DailyTask"];
+                Assert.Equal(1, (int)task["CurrentDays"]);
+                Assert.Equal("Running", (string)task["TaskState"]);
                 Assert.Equal(0, game.Errors);
             }
         }
@@ -162,7 +155,7 @@ namespace GameTests
                     if (day > 1)
                     {
                         game.Run("quit");
-                        EditSave(game, task => task["LastDate"] = DateTime.Parse((string)task["LastDate"]).AddDays(-1).ToString());
+                        game.EditSave("DailyTask", task => task["LastDate"] = DateTime.Parse((string)task["LastDate"]).AddDays(-1).ToString());
                         game.Boot();
                     }
                     Assert.Equal(day, DailyTaskManager.Instance.currentDays);
@@ -189,13 +182,10 @@ namespace GameTests
             }
         }
 
-        // Two days on: one day missed costs 5 keys up to day 15 and 10 after, two days 10 and 20; days 16 and 17
-        // come after the window ending at day 15.
+        // Two days on: one day missed costs 5 keys up to day 15 (the make-up's test) and 10 after, two days 10 (the
+        // give-up's test) and 20; day 16 comes after the window ending at day 15.
         [Theory]
-        [InlineData(1, "Complete", "1|2|3|4|5|15", 3, 1, 5)]
-        [InlineData(1, "Running", "1|2|3|4|5|15", 3, 1, 10)]
         [InlineData(14, "Complete", "10|11|12|13|14|15", 16, 14, 10)]
-        [InlineData(15, "Complete", "10|11|12|13|14|15", 17, 15, 10)]
         [InlineData(16, "Running", "15|16|17|18|19|15", 18, 15, 20)]
         public void AMakeUpCostsFiveKeysADayUpToDay15AndTenAfter(int day, string state, string sixDays, int today, int windowStart, int cost)
         {

@@ -1,5 +1,8 @@
 using System;
+using System.Globalization;
 using System.IO;
+using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
 using Host;
 using UnityEngine;
 
@@ -13,6 +16,31 @@ namespace GameTests
         public Game()
         {
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", SaveFolder);
+        }
+
+        // The saved PlayerData store.
+        public string SaveFile
+        {
+            get { return Path.Combine(SaveFolder, "PlayerData.json"); }
+        }
+
+        public JsonNode Save()
+        {
+            return JsonNode.Parse(File.ReadAllText(SaveFile));
+        }
+
+        // Between boots: edits a part of the save as an earlier day (or the player's clock) left it.
+        public void EditSave(string part, Action<JsonNode> edit)
+        {
+            JsonNode save = Save();
+            edit(save[part]);
+            File.WriteAllText(SaveFile, save.ToJsonString());
+        }
+
+        // The number that follows the pattern in what show prints.
+        public static float Number(string screen, string pattern)
+        {
+            return float.Parse(Regex.Match(screen, pattern + @"(-?[\d.]+)").Groups[1].Value, CultureInfo.InvariantCulture);
         }
 
         // Boots and waits on the main screen.

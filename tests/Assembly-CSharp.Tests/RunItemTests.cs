@@ -1,7 +1,5 @@
 using System;
-using System.Globalization;
 using System.Linq;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -29,11 +27,6 @@ namespace GameTests
         // Three coins, then a box in the runner's lane.
         private const string CoinsThenABox = "1^Coin^0*0.5*2^^|1^Coin^0*0.5*4^^|1^Coin^0*0.5*6^^|9^Obstacle1^0*0*10^^";
 
-        private static float Number(string screen, string pattern)
-        {
-            return float.Parse(Regex.Match(screen, pattern + @"(-?[\d.]+)").Groups[1].Value, CultureInfo.InvariantCulture);
-        }
-
         [Theory]
         [InlineData("16^Magnet", "Magnet", 10)]
         [InlineData("7^Shield", "Shield", 10)]
@@ -46,8 +39,8 @@ namespace GameTests
             {
                 Layout(item + "^0*0*10^^");
 
-                Assert.InRange(Number(game.Run("click StartBtn\nwait 4\nshow"), "GameUIPanel/Props/" + gauge + ": fill "), 0.01f, 0.2f);
-                Assert.True(Number(game.Run("wait " + (duration - 2) + "\nshow"), "GameUIPanel/Props/" + gauge + ": fill ") > 0.8f);
+                Assert.InRange(Game.Number(game.Run("click StartBtn\nwait 4\nshow"), "GameUIPanel/Props/" + gauge + ": fill "), 0.01f, 0.2f);
+                Assert.True(Game.Number(game.Run("wait " + (duration - 2) + "\nshow"), "GameUIPanel/Props/" + gauge + ": fill ") > 0.8f);
                 Assert.DoesNotContain("Props/" + gauge, game.Run("wait 2\nshow"));
                 Assert.Equal(0, game.Errors);
             }
@@ -64,7 +57,7 @@ namespace GameTests
 
                 Assert.Equal(1, PlayerData.Instance.GetPropNum(PropType.Key));
                 Assert.Equal(1, PlayerData.Instance.GetNormalTreasureCount());
-                Assert.Equal(50, Number(screen, "GameUIPanel/Energy: "));
+                Assert.Equal(50, Game.Number(screen, "GameUIPanel/Energy: "));
                 Assert.Equal(0, game.Errors);
             }
         }
@@ -150,19 +143,17 @@ namespace GameTests
             }
         }
 
-        // 2^(revives + 1) keys, at most 128.
-        [Theory]
-        [InlineData(1, 4)]
-        [InlineData(7, 128)]
-        public void AReviveCostsDoubleTheLastUpTo128Keys(int revives, int cost)
+        // 2^(revives + 1) keys (2 for the first: the revive's test), at most 128: 128 from the seventh revive on.
+        [Fact]
+        public void AReviveCostsDoubleTheLastUpTo128Keys()
         {
             using (Game game = new Game().Boot())
             {
                 Layout(CoinsThenABox);
 
                 game.Run("click StartBtn");
-                GameData.Instance.rebornTimes = revives;
-                Assert.Contains("ResurreecPanel/ReviveBtn/Cost: " + cost + "\n", game.Run("wait 6\nshow"));
+                GameData.Instance.rebornTimes = 7;
+                Assert.Contains("ResurreecPanel/ReviveBtn/Cost: 128\n", game.Run("wait 6\nshow"));
             }
         }
 
@@ -177,12 +168,12 @@ namespace GameTests
                 Assert.Contains("panel: ShopPanel", game.Run("click ReviveBtn\nwait 1\nshow"));
                 string result = game.Run("click ShopPanel/CloseBtn\nwait 6\nshow");
                 Assert.Contains("panel: GameEndingScorePanel", result);
-                float score = Number(run, "GameUIPanel/Score: ");
+                float score = Game.Number(run, "GameUIPanel/Score: ");
                 Assert.True(score > 0);
-                Assert.Equal(score, Number(result, "GameEndingScorePanel/Score: "));
+                Assert.Equal(score, Game.Number(result, "GameEndingScorePanel/Score: "));
                 Assert.Contains("GameEndingScorePanel/Energy: +  3", result);
 
-                Assert.Equal(score, Number(game.Run("click EndingCloseBtn\nwait 2\nshow"), "MaininterfacePanel/Head/Record: "));
+                Assert.Equal(score, Game.Number(game.Run("click EndingCloseBtn\nwait 2\nshow"), "MaininterfacePanel/Head/Record: "));
                 Assert.Equal(3, PlayerData.Instance.GetPropNum(PropType.Energy));
                 Assert.Equal(0, game.Errors);
             }

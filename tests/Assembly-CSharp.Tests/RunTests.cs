@@ -1,7 +1,5 @@
-using System.Globalization;
 using System.Linq;
 using System.Reflection;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -10,15 +8,10 @@ namespace GameTests
     // A run: started from the main screen, steered, paused and ended.
     public class RunTests
     {
-        private static float Number(string screen, string pattern)
-        {
-            return float.Parse(Regex.Match(screen, pattern + @"(-?[\d.]+)").Groups[1].Value, CultureInfo.InvariantCulture);
-        }
-
         private static Vector3 Runner(string screen)
         {
-            return new Vector3(Number(screen, @"runner: position \("), Number(screen, @"runner: position \([-\d.]+, "),
-                Number(screen, @"runner: position \([-\d.]+, [-\d.]+, "));
+            return new Vector3(Game.Number(screen, @"runner: position \("), Game.Number(screen, @"runner: position \([-\d.]+, "),
+                Game.Number(screen, @"runner: position \([-\d.]+, [-\d.]+, "));
         }
 
         [Fact]
@@ -29,12 +22,12 @@ namespace GameTests
                 string screen = game.Run("click StartBtn\nwait 3\nshow");
 
                 Assert.Contains("panel: GameUIPanel", screen);
-                Assert.True(Number(screen, "GameUIPanel/Score: ") > 0);
+                Assert.True(Game.Number(screen, "GameUIPanel/Score: ") > 0);
                 Assert.Contains("state Run", screen);
 
                 screen = game.Run("wait 20\nshow");
 
-                Assert.True(Number(screen, "GameUIPanel/Energy: ") > 0);
+                Assert.True(Game.Number(screen, "GameUIPanel/Energy: ") > 0);
                 Assert.True(Runner(screen).z > 23.5f + 3 * 43.8f);
                 Assert.Equal(0, game.Errors);
             }
@@ -92,8 +85,8 @@ namespace GameTests
                 string run = game.Run("click PauseBtn\nwait 1\nshow");
                 string result = game.Run("click PauseQuitBtn\nwait 2\nshow");
                 Assert.Contains("panel: GameEndingScorePanel", result);
-                Assert.Equal(Number(run, "GameUIPanel/Score: "), Number(result, "GameEndingScorePanel/Score: "));
-                Assert.Equal(Number(run, "GameUIPanel/Energy: "), Number(result, @"GameEndingScorePanel/Energy: \+ *"));
+                Assert.Equal(Game.Number(run, "GameUIPanel/Score: "), Game.Number(result, "GameEndingScorePanel/Score: "));
+                Assert.Equal(Game.Number(run, "GameUIPanel/Energy: "), Game.Number(result, @"GameEndingScorePanel/Energy: \+ *"));
 
                 Assert.Contains("panel: MaininterfacePanel", game.Run("click EndingCloseBtn\nwait 2\nshow"));
                 Assert.Equal(0, game.Errors);

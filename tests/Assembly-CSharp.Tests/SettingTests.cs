@@ -9,7 +9,7 @@ namespace GameTests
     {
         private static string Setting(Game game)
         {
-            string save = File.ReadAllText(Path.Combine(game.SaveFolder, "PlayerData.json"));
+            string save = File.ReadAllText(game.SaveFile);
             return save.Substring(save.IndexOf("\"Setting\""));
         }
 

@@ -6,7 +6,7 @@ using Xunit;
 namespace GameTests
 {
     // The shop, the gift packs through the billing module, and the prop-shortage panel.
-    public class ShopTests
+    public class ShopTests : IDisposable
     {
         // A billing service that pays whatever is asked.
         private class PayingBilling : PayBuildPayManage
@@ -25,6 +25,12 @@ namespace GameTests
             PayingBilling billing = new PayingBilling();
             PayBuildPayManage.Instance = billing;
             return billing;
+        }
+
+        // Back to the billing that never pays, after a test that put a paying one.
+        public void Dispose()
+        {
+            PayBuildPayManage.Instance = new PayBuildPayManage();
         }
 
         private static int ShopRows(Game game)
@@ -55,20 +61,13 @@ namespace GameTests
             using (Game game = new Game().Boot())
             {
                 PayingBilling billing = Paying();
-                try
-                {
-                    ShopRows(game);
-                    Assert.Contains("panel: ShopPanel", game.Run("click ShopItem\nwait 1\nclick ShopSecondSurePanel/SureBtn\nwait 1\nshow"));
-                    Assert.Equal((int)PayType.EighteenKey, billing.PaidCode);
+                ShopRows(game);
+                Assert.Contains("panel: ShopPanel", game.Run("click ShopItem\nwait 1\nclick ShopSecondSurePanel/SureBtn\nwait 1\nshow"));
+                Assert.Equal((int)PayType.EighteenKey, billing.PaidCode);
 
-                    game.Boot();
-                    Assert.Equal(18, PlayerData.Instance.GetPropNum(PropType.Key));
-                    Assert.Equal(0, game.Errors);
-                }
-                finally
-                {
-                    PayBuildPayManage.Instance = new PayBuildPayManage();
-                }
+                game.Boot();
+                Assert.Equal(18, PlayerData.Instance.GetPropNum(PropType.Key));
+                Assert.Equal(0, game.Errors);
             }
         }
 
@@ -96,21 +95,14 @@ namespace GameTests
             using (Game game = new Game().Boot())
             {
                 Paying();
-                try
-                {
-                    game.Run("click NewPlayerGiftBtn\nwait 1\nclick NewPlayerGiftPanel/SureBtn\nwait 1");
-                    Assert.True(PlayerData.Instance.GetNewPlayerGiftState());
-                    Assert.Equal(1000, PlayerData.Instance.GetPropNum(PropType.Energy));
-                    Assert.Equal(8, ShopRows(game));
+                game.Run("click NewPlayerGiftBtn\nwait 1\nclick NewPlayerGiftPanel/SureBtn\nwait 1");
+                Assert.True(PlayerData.Instance.GetNewPlayerGiftState());
+                Assert.Equal(1000, PlayerData.Instance.GetPropNum(PropType.Energy));
+                Assert.Equal(8, ShopRows(game));
 
-                    game.Boot();
-                    Assert.Equal(8, ShopRows(game));
-                    Assert.Equal(0, game.Errors);
-                }
-                finally
-                {
-                    PayBuildPayManage.Instance = new PayBuildPayManage();
-                }
+                game.Boot();
+                Assert.Equal(8, ShopRows(game));
+                Assert.Equal(0, game.Errors);
             }
         }
 

@@ -7,27 +7,19 @@ namespace GameTests
     // The JSON stores and the tables, as the game reads and writes them.
     public class StoreTests : IDisposable
     {
-        private readonly string saveFolder = Path.Combine(Path.GetTempPath(), "store-" + Guid.NewGuid().ToString("N"));
-
-        public StoreTests()
-        {
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", saveFolder);
-        }
+        // Its save folder only: the stores are read without a boot.
+        private readonly Game game = new Game();
 
         public void Dispose()
         {
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", null);
-            if (Directory.Exists(saveFolder))
-            {
-                Directory.Delete(saveFolder, true);
-            }
+            game.Dispose();
         }
 
         [Fact]
         public void PlayerDataIsCopiedSavedAndReadBack()
         {
             PlayerData data = new PlayerData();
-            Assert.True(File.Exists(Path.Combine(saveFolder, "PlayerData.json")));
+            Assert.True(File.Exists(game.SaveFile));
             Assert.IsType<int>(data.GetProperty("Score", "HistoryRecord"));
             Assert.IsType<bool>(data.GetProperty("PlayerState", "IsNewPlayer"));
 
@@ -44,8 +36,8 @@ namespace GameTests
         [Fact]
         public void ASaveMissingNewKeysGetsThemFromTheDefault()
         {
-            Directory.CreateDirectory(saveFolder);
-            File.WriteAllText(Path.Combine(saveFolder, "PlayerData.json"), "{\"Score\":{\"HistoryRecord\":77,\"Multiple\":3}}");
+            Directory.CreateDirectory(game.SaveFolder);
+            File.WriteAllText(game.SaveFile, "{\"Score\":{\"HistoryRecord\":77,\"Multiple\":3}}");
 
             PlayerData data = new PlayerData();
 
