@@ -28,6 +28,18 @@ public class BottomParts : PanelBase
     }
 
     /// <summary>
+    /// Shows the bar with the building tip as BuildingDetailPanel.CheckUpgradeTip finds it.
+    /// </summary>
+    public override void ShowPanel()
+    {
+        base.ShowPanel();
+        if (BuildingDetailPanel.Instance != null)
+        {
+            BuildingDetailPanel.Instance.CheckUpgradeTip();
+        }
+    }
+
+    /// <summary>
     /// Shows or hides the upgrade tip on the building button.
     /// </summary>
     public void SetBuildingTip(bool state)

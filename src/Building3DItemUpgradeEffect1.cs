@@ -17,6 +17,8 @@ public class Building3DItemUpgradeEffect1 : Building3DItemUpgradeEffectBase
 
     public override IEnumerator UpgradeAnim(BuildingUpgradeShowPart hide, BuildingUpgradeShowPart show)
     {
+        curHidePart = hide;
+        curShowPart = show;
         if (upgradeParticle != null)
         {
             upgradeParticle.gameObject.SetActive(true);
@@ -145,5 +147,34 @@ public class Building3DItemUpgradeEffect1 : Building3DItemUpgradeEffectBase
             upgradeParticle.gameObject.SetActive(false);
         }
 
+    }
+
+    public override void SkipUpgradeAnim()
+    {
+        base.SkipUpgradeAnim();
+        if (curHidePart != null)
+        {
+            curHidePart.HideAll();
+        }
+        curShowPart.ShowAll();
+        curShowPart.DoForAllMeshRenderer(delegate(MeshRenderer m)
+        {
+            if (m.name.Contains("deng") && dengMaterial != null)
+            {
+                m.material = dengMaterial;
+            }
+            else
+            {
+                m.material = showMaterial;
+            }
+            return false;
+        });
+
+        buildingItem.AfterUpgrade();
+        BuildingUpgrade3DController.Instance.AfterUpgrade();
+        if (upgradeParticle != null)
+        {
+            upgradeParticle.gameObject.SetActive(false);
+        }
     }
 }

@@ -15,6 +15,8 @@ public class Building3DItemUpgradeEffect2 : Building3DItemUpgradeEffectBase
     public Vector3 particlePos;
     public override IEnumerator UpgradeAnim(BuildingUpgradeShowPart hide, BuildingUpgradeShowPart show)
     {
+        curHidePart = hide;
+        curShowPart = show;
         if (upgradeParticle != null)
         {
             upgradeParticle.gameObject.SetActive(true);
@@ -118,6 +120,35 @@ public class Building3DItemUpgradeEffect2 : Building3DItemUpgradeEffectBase
 
         yield return new WaitForSeconds(0.5f);
 
+        if (upgradeParticle != null)
+        {
+            upgradeParticle.gameObject.SetActive(false);
+        }
+    }
+
+    public override void SkipUpgradeAnim()
+    {
+        base.SkipUpgradeAnim();
+        if (curHidePart != null)
+        {
+            curHidePart.HideAll();
+        }
+        curShowPart.ShowAll();
+        curShowPart.DoForAllMeshRenderer(delegate(MeshRenderer m)
+        {
+            if (m.name.Contains("deng") && dengMaterial != null)
+            {
+                m.material = dengMaterial;
+            }
+            else
+            {
+                m.material = showMaterial;
+            }
+            return false;
+        });
+
+        buildingItem.AfterUpgrade();
+        BuildingUpgrade3DController.Instance.AfterUpgrade();
         if (upgradeParticle != null)
         {
             upgradeParticle.gameObject.SetActive(false);

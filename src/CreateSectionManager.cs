@@ -460,6 +460,18 @@ public class CreateSectionManager : MonoBehaviour
                 roadPrefabName = "B_Road1";
                 environmentPrefabName = "Saiwen_Road1";
                 break;
+            case SceneType.City3:
+                roadPrefabName = "B_Road3";
+                environmentPrefabName = "City3_Road1";
+                break;
+            case SceneType.City4:
+                roadPrefabName = "B_Road4";
+                environmentPrefabName = "City4_Road1";
+                break;
+            case SceneType.City5:
+                roadPrefabName = "B_Road5";
+                environmentPrefabName = "City5_Road1";
+                break;
         }
 
         for (int i = 0; i < 3; i++)

@@ -115,7 +115,7 @@ public class DailyTaskManager : SingletonMonoBehaviour<DailyTaskManager> {
 	private void UpdateNextDay () {
 		var dayPlayerData = SingletonBase<PlayerData>.Instance.GetCurrentDays ();
 		var statePlayerData = SingletonBase<PlayerData>.Instance.GetTaskState ();
-		if (dayPlayerData >= signTotalDays && statePlayerData != DailyTaskState.Complete) {
+		if (dayPlayerData >= signTotalDays) {
 			ResetToFirstDay ();
 			return;
 		}
@@ -255,6 +255,9 @@ public class DailyTaskManager : SingletonMonoBehaviour<DailyTaskManager> {
 		curentTaskId = currentTaskIds [currentDays - currentSixDays [0]];
 		currentTaskType = SingletonBase<TaskPoolData>.Instance.GetTaskType (curentTaskId);
 		currentTaskTargetAmount = SingletonBase<TaskPoolData>.Instance.GetTargetCount (curentTaskId);
+		if (TaskStateChangeEvent != null) {
+			TaskStateChangeEvent (currentTaskState);
+		}
 		SingletonBase<PlayerData>.Instance.SaveData ();
 		StartCoroutine ("IEnumerator");
 	}

@@ -334,6 +334,7 @@ public class DailyTaskPanel : PanelBase
         else
         {
             //提示钥匙不足
+            PropNotEnoughPanel.Instance.InitData(costKeyCount - SingletonBase<PlayerData>.Instance.GetPropNum(PropType.Key), PropType.Key);
             UIManager.Instance.ShowPanel(PanelType.PropNotEnoughPanel);
         }
     }

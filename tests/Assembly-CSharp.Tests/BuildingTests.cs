@@ -98,19 +98,27 @@ namespace GameTests
             }
         }
 
-        [Fact]
-        public void ADoubleTapSkipsTheUpgradeAndASingleTapDoesNot()
+        // Each unit's effect ends its upgrade on the skip.
+        [Theory]
+        [InlineData(0)]
+        [InlineData(1)]
+        [InlineData(2)]
+        public void ADoubleTapSkipsTheUpgradeAndASingleTapDoesNot(int unit)
         {
             using (Game game = new Game().Boot())
             {
-                PlayerData.Instance.AddPropNum(PropType.Energy, 100);
-                game.Run("click BuildingBtn\nwait 1\nclick UpgradeBtn\nclick SkipMask\nwait 1");
+                PlayerData.Instance.AddPropNum(PropType.Energy, 1000);
+                PlayerData.Instance.AddPropNum(PropType.Crystal, 100);
+                game.Run("click BuildingBtn\nwait 1");
+                ClickUpgrade(unit);
+                game.Run("click SkipMask\nwait 1");
                 Assert.Equal(PanelType.BuildingDetailPanel, UIManager.Instance.CurrentPanelType);
 
                 game.Run("click SkipMask\nclick SkipMask\nwait 0.5");
 
                 Assert.Equal(PanelType.MaininterfacePanel, UIManager.Instance.CurrentPanelType);
-                Assert.True(BuildingUpgrade3DController.Instance.BuildingGroupListContainer.GetChild(0).Find("Unit0/L1").gameObject.activeSelf);
+                Assert.True(BuildingUpgrade3DController.Instance.BuildingGroupListContainer.GetChild(0).Find("Unit" + unit + "/L1").gameObject.activeSelf);
+                Assert.Equal(1000 + unit * 10 + 1, new PlayerData().GetBuildingUnitItemState(1)[unit]);
                 Assert.Equal(0, game.Errors);
             }
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace GameTests
@@ -25,6 +26,11 @@ namespace GameTests
         {
             int id = DailyTaskManager.Instance.CurrentTaskId;
             DailyTaskManager.Instance.Check(TaskPoolData.Instance.GetTaskType(id), TaskPoolData.Instance.GetTargetCount(id));
+        }
+
+        private static string Desc(string screen)
+        {
+            return Regex.Match(screen, "TaskDetail/Desc: .*").Value;
         }
 
         [Fact]
@@ -105,11 +111,33 @@ namespace GameTests
             }
         }
 
+        // Too few keys: the shortage panel tells the missing keys and offers the chest, not the energy exchange.
+        [Fact]
+        public void AMakeUpWithTooFewKeysShowsTheKeyShortage()
+        {
+            using (Game game = new Game().Boot())
+            {
+                PlayerData.Instance.SetPropNum(PropType.Key, 2);
+                SetDay(game, 1, "Complete", "1|2|3|4|5|15", 2);
+                game.Run("click DailyTaskBtn");
+                int keys = PlayerData.Instance.GetPropNum(PropType.Key);
+                string screen = game.Run("click SureCostBtn\nwait 1\nshow");
+
+                Assert.Contains("panel: PropNotEnoughPanel", screen);
+                Assert.Contains("PropNotEnoughPanel/Title: " + PropTypeData.Instance.GetName((int)PropType.Key), screen);
+                Assert.Contains("PropNotEnoughPanel/Count: " + (5 - keys), screen);
+                Assert.Contains("OpenTreasureBtn", screen);
+                Assert.DoesNotContain("ExchangeBtn", screen);
+                Assert.Equal(0, game.Errors);
+            }
+        }
+
         [Fact]
         public void AGiveUpGoesBackToDayOne()
         {
             using (Game game = new Game().Boot())
             {
+                game.EditSave("DailyTask", task => task["CurrentFiveTaskId"] = "1|2|3|4|5|6");
                 SetDay(game, 1, "Running", "1|2|3|4|5|15", 2);
                 Assert.Equal(3, DailyTaskManager.Instance.currentDays);
                 Assert.Equal(1, DailyTaskManager.Instance.currentSixDays[0]);
@@ -121,6 +149,10 @@ namespace GameTests
                 JsonNode task = game.Save()["DailyTask"];
                 Assert.Equal(1, (int)task["CurrentDays"]);
                 Assert.Equal("Running", (string)task["TaskState"]);
+                // The panel shows the new day 1's task, as the next start does (new tasks are drawn from the other ids).
+                game.Run("quit");
+                game.Boot();
+                Assert.Equal(Desc(screen), Desc(game.Run("click DailyTaskBtn\nshow")));
                 Assert.Equal(0, game.Errors);
             }
         }
@@ -143,14 +175,14 @@ namespace GameTests
         }
 
         // Each day's window of five cells (its first day): five days from day 1, then windows starting the day
-        // before, the one ending at day 15 for days 14 and 15, the one ending at day 30 from day 28.
+        // before, the one ending at day 15 for days 14 and 15, the one ending at day 30 from day 28; then day 1 again.
         [Fact]
         public void WalkingTheCalendarDayByDayGivesEachDayItsWindow()
         {
-            int[] windowStart = { 1, 1, 1, 1, 1, 5, 5, 5, 5, 9, 9, 9, 9, 10, 10, 15, 15, 15, 15, 19, 19, 19, 19, 23, 23, 23, 23, 25, 25, 25 };
+            int[] windowStart = { 1, 1, 1, 1, 1, 5, 5, 5, 5, 9, 9, 9, 9, 10, 10, 15, 15, 15, 15, 19, 19, 19, 19, 23, 23, 23, 23, 25, 25, 25, 1 };
             using (Game game = new Game().Boot())
             {
-                for (int day = 1; day <= 30; day++)
+                for (int day = 1; day <= 31; day++)
                 {
                     if (day > 1)
                     {
@@ -158,7 +190,7 @@ namespace GameTests
                         game.EditSave("DailyTask", task => task["LastDate"] = DateTime.Parse((string)task["LastDate"]).AddDays(-1).ToString());
                         game.Boot();
                     }
-                    Assert.Equal(day, DailyTaskManager.Instance.currentDays);
+                    Assert.Equal((day - 1) % 30 + 1, DailyTaskManager.Instance.currentDays);
                     Assert.Equal(windowStart[day - 1], DailyTaskManager.Instance.currentSixDays[0]);
                     game.Run("click DailyTaskBtn");
                     CompleteToday();

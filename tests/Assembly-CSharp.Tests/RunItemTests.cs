@@ -209,16 +209,19 @@ namespace GameTests
             }
         }
 
-        [Fact]
-        public void ATurnDoorTakesTheRunnerToAnotherUnlockedScene()
+        // The door leads to the highest unlocked scene, on that scene's empty road.
+        [Theory]
+        [InlineData(2)]
+        [InlineData(5)]
+        public void ATurnDoorTakesTheRunnerToAnotherUnlockedScene(int scene)
         {
             using (Game game = new Game().Boot())
             {
-                PlayerData.Instance.SetSceneState(2, 1);
+                PlayerData.Instance.SetSceneState(scene, 1);
                 Layout("22^TurnDoor^0*0*10^^");
 
                 Assert.Contains("scene City\n", game.Run("click StartBtn\nwait 3\nshow"));
-                Assert.Contains("scene City2", game.Run("wait 10\nshow"));
+                Assert.Contains("scene City" + scene, game.Run("wait 10\nshow"));
                 Assert.Equal(0, game.Errors);
             }
         }
