@@ -8,6 +8,10 @@ public class LoadTest : MonoBehaviour {
 
         // GetAssetBundle returns null when bundle loading is off or the bundle file is absent.
         AssetBundle bundle = SingletonBase<ResourcesManager>.Instance.GetAssetBundle("cube");
+        if (bundle == null)
+        {
+            return;
+        }
         UnityEngine.Object bundleItem = bundle.LoadAsset("Cube.prefab");
         GameObject itemRef = bundleItem as GameObject;
 

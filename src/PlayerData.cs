@@ -101,6 +101,8 @@ public class PlayerData : IJsonData<PlayerData>
         QualityLevelChangeEvent = null;
         LanguageChangeEvent = null;
         NormalTreasureStateChangeEvent = null;
+        ScoreMultipleChangeEvent = null;
+        FreeTreasureStateChangeEvent = null;
     }
 
     /// <summary>
@@ -343,9 +345,10 @@ public class PlayerData : IJsonData<PlayerData>
     /// <param name="state">State.</param>
     public void SetSceneState(int sceneIndex, int state)
     {
-        if (sceneIndex < 1 || sceneIndex > 6)
+        if (sceneIndex < 1 || sceneIndex > 5)
         {
             Debug.LogError("sceneIdex is error");
+            return;
         }
         int[] sceneState = GetSceneState();
         // State is forced to 0 or 1, so 5 becomes 1 and -2 becomes 0.

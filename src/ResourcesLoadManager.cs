@@ -65,7 +65,7 @@ public class AddResourcesItem : MonoBehaviour {
         {
             StopCoroutine(corPreLoadRes);
         }
-        StartCoroutine(IEPreLoadResources(types));
+        corPreLoadRes = StartCoroutine(IEPreLoadResources(types));
     }
 
 	private IEnumerator IEPreLoadResources(params SceneType[] types)
@@ -74,7 +74,11 @@ public class AddResourcesItem : MonoBehaviour {
 		var resPathList = new List<string>();
 		for (int i = 0; i < types.Length; i++)
 		{
-			resPathList.AddRange(resTypeListDic[types[i]]);
+			// An item may list no resources for a type.
+			if (resTypeListDic.ContainsKey(types[i]))
+			{
+				resPathList.AddRange(resTypeListDic[types[i]]);
+			}
 		}
 
 		for (int i = 0; i < resPathList.Count; i++)

@@ -35,12 +35,13 @@ namespace BundleHotFix
             // The request is yielded as an enumerator, so execution resumes only once it has
             // finished.
             yield return StartCoroutine(request);
-            string result = request.Response.DataAsText;
+            // A failed request (no connection, timeout) finishes with no response: updates stay off.
+            string result = request.Response != null ? request.Response.DataAsText : null;
             Debug.Log(result);
             Dictionary<string, object> resDic = Json.Deserialize(result) as Dictionary<string, object>;
             // Expects a JSON object whose isEnable value parses as a bool, such as "True" or
-            // "false".
-            bool isEnable = bool.Parse(resDic["isEnable"].ToString());
+            // "false"; any other answer leaves updates off.
+            bool isEnable = resDic != null && resDic.ContainsKey("isEnable") && bool.Parse(resDic["isEnable"].ToString());
             isTurnOnBundleUpdate = isEnable;
 
             // Test mode turns updates on whatever the server answered.

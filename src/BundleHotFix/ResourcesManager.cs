@@ -134,12 +134,15 @@ namespace BundleHotFix
                     // Unload(false) frees the bundle data but keeps assets already loaded from it.
                     bundleDic[sPath].Unload(false);
                 }
+                // Later GetAssetBundle calls read an unloaded bundle from file again.
+                bundleDic.Remove(sPath);
             }
 
             if (bundleDic.ContainsKey(bundleName) && bundleDic[bundleName] != null)
             {
                 bundleDic[bundleName].Unload(false);
             }
+            bundleDic.Remove(bundleName);
         }
         
         public void UnLoadAllBundle()

@@ -111,6 +111,8 @@ namespace GameTests
                 server.IsEnable = false;
                 api.isTestModel = true;
                 Assert.True(check());
+                api.apiServerAddr = "http://127.0.0.1:" + FreePort() + "/";
+                Assert.True(check());
                 Assert.Equal(0, game.Errors);
             }
         }
@@ -189,6 +191,23 @@ namespace GameTests
 
                 Assert.NotNull(GameObject.Find("Cube(Clone)"));
                 Assert.Equal(0, game.Errors);
+            }
+        }
+
+        [Fact]
+        public void ABundleUnloadedWithItsDependenciesLoadsAgainFromItsFile()
+        {
+            using (Game game = new Game().Boot())
+            {
+                WriteBundle("Android", "AssetBundleManifest", "{\"cube\":[\"shared\"],\"shared\":[]}");
+                WriteBundle("shared", "assets/prefabs/Shared.prefab", "{\"name\":\"Shared\"}");
+                WriteBundle("cube", "assets/prefabs/Cube.prefab", "{\"name\":\"Cube\"}");
+                Assert.Equal(new[] { "cube" }, ResourcesManager.Instance.GetAllPrefabNameInBundle("cube"));
+
+                ResourcesManager.Instance.UnLoadWithDependen("cube");
+
+                Assert.Equal(new[] { "cube" }, ResourcesManager.Instance.GetAllPrefabNameInBundle("cube"));
+                Assert.Equal(new[] { "shared" }, ResourcesManager.Instance.GetAllPrefabNameInBundle("shared"));
             }
         }
     }
