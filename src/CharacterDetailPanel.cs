@@ -94,7 +94,7 @@ public class CharacterDetailPanel : PanelBase {
 			goCanSelect.SetActive (false);
 			maskObj.SetActive (false);
 		}
-        else if (characterStateArray[selectModeIndex-1] % 100 == 1)
+        else
         {
 			goUnlockBtn.SetActive (false);
 			goSeletedBtn.SetActive (false);

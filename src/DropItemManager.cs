@@ -106,8 +106,8 @@ public class DropItemManager : SingletonBase<DropItemManager>
         }
 
         // With isMaxBox, index 0 is rerolled until another row comes up, so the first reward row
-        // is never dropped from a max box.
-        while (isMaxBox && dropIndex == 0)
+        // is dropped from a max box only when no other row has a rate.
+        while (isMaxBox && dropIndex == 0 && itemSumValue > Mathf.RoundToInt(itemRateList[0] * 100))
         {
             dropIndex = GetDropIndex(itemIdList, itemRateList, itemSumValue);
         }

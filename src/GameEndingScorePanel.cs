@@ -47,6 +47,7 @@ public class GameEndingScorePanel : PanelBase
             costKeyCountText.text = costKeyCount.ToString();
             costKeyCountText.transform.parent.gameObject.SetActive(false);
 
+            DOTween.Kill("ChangeData", true);
             if (!DOTween.IsTweening("ChangeData"))
             {
 

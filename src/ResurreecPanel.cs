@@ -87,6 +87,7 @@ public class ResurreecPanel : PanelBase {
             AudioManager.Instance.PlaySound(SoundName.ButtonClick);
             SingletonBase<GameData>.Instance.rebornTimes++;
             UIManager.Instance.isCanBack = true;
+            SingletonBase<PlayerData>.Instance.KeyChangeEvent -= ChangekeyCount;
         }
         else
         {

@@ -110,7 +110,7 @@ public class RewardItem : MonoBehaviour
         transform.DOScale(Vector3.one, 0.1f);
         transform.DOLocalMove(new Vector3(0, 500, 0), 0.1f);
         propEntryObj.transform.DOScale(Vector3.one, 0.1f);
-        int finalPropCount = currentPropCount + rewardPropCount;
+        int finalPropCount = SingletonBase<PlayerData>.Instance.GetPropNum(type);
 
         DOTween.To(() => currentPropCount, x => currentPropCount = x, finalPropCount, 0.1f).OnUpdate(() =>
         {

@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 
 
 public class TreasurePanel : PanelBase
@@ -64,7 +65,7 @@ public class TreasurePanel : PanelBase
             }
             else
             {
-                int time = (int)(DateTime.Now - DateTime.Parse(preOpenNormalTime)).TotalSeconds;
+                int time = (int)(DateTime.Now - DateTime.Parse(preOpenNormalTime, CultureInfo.InvariantCulture)).TotalSeconds;
                 if (time >= normalTreasureRemainingTime)
                 {
                     SingletonBase<PlayerData>.Instance.SetNormalTreasureState(NormalTreasureState.Get);
@@ -84,7 +85,7 @@ public class TreasurePanel : PanelBase
         else
         {
             
-            int time = (int)(DateTime.Now - DateTime.Parse(preOpenFreeTime)).TotalSeconds;
+            int time = (int)(DateTime.Now - DateTime.Parse(preOpenFreeTime, CultureInfo.InvariantCulture)).TotalSeconds;
            if (time >= freeTreasureRemainingTime)
             {
                 SingletonBase<PlayerData>.Instance.SetFreeTreasureState(FreeTreasureState.Get);
@@ -245,11 +246,11 @@ public class TreasurePanel : PanelBase
             if (string.IsNullOrEmpty(preOpenNormalTime))
             {
                 totalNormalTreasureTime = normalTreasureRemainingTime;
-                SingletonBase<PlayerData>.Instance.SetPreOpneNormalTreasureTime(DateTime.Now.ToString());
+                SingletonBase<PlayerData>.Instance.SetPreOpneNormalTreasureTime(DateTime.Now.ToString(CultureInfo.InvariantCulture));
             }
             else
             {
-                totalNormalTreasureTime = normalTreasureRemainingTime - (float)(DateTime.Now - DateTime.Parse(preOpenNormalTime)).TotalSeconds;
+                totalNormalTreasureTime = normalTreasureRemainingTime - (float)(DateTime.Now - DateTime.Parse(preOpenNormalTime, CultureInfo.InvariantCulture)).TotalSeconds;
             }
             bNormalTreasureCountDown = true;
         }
@@ -363,11 +364,11 @@ public class TreasurePanel : PanelBase
                 if (string.IsNullOrEmpty(preOpenFreeTime))
                 {
                     totalFreeTreasureTime = freeTreasureRemainingTime;
-                    SingletonBase<PlayerData>.Instance.SetPreOpneFreeTreasureTime(DateTime.Now.ToString());
+                    SingletonBase<PlayerData>.Instance.SetPreOpneFreeTreasureTime(DateTime.Now.ToString(CultureInfo.InvariantCulture));
                 }
                 else
                 {
-                    totalFreeTreasureTime = freeTreasureRemainingTime - (float)(DateTime.Now - DateTime.Parse(preOpenFreeTime)).TotalSeconds;
+                    totalFreeTreasureTime = freeTreasureRemainingTime - (float)(DateTime.Now - DateTime.Parse(preOpenFreeTime, CultureInfo.InvariantCulture)).TotalSeconds;
                 }
                 bFreeTreasureCountDown = true;
                 break;

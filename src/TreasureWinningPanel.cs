@@ -65,7 +65,6 @@ public class TreasureWinningPanel : PanelBase
         int count = SingletonBase<TreasureProbabilityData>.Instance.GetDataRow();
 
         Dictionary<int, float> singleProbabilityDic = new Dictionary<int, float>();
-        int lastPropType = SingletonBase<TreasureProbabilityData>.Instance.GetPropType(1);
 
         for (int n = 1; n <= count; n++)
         {
@@ -82,28 +81,16 @@ public class TreasureWinningPanel : PanelBase
                     normalTreasureTotalProbability.Add(currentProType, SingletonBase<TreasureProbabilityData>.Instance.GetProbability(n));
                 }
 
-                if (currentProType != lastPropType || n == 30)
+                singleProbabilityDic.Add(n, SingletonBase<TreasureProbabilityData>.Instance.GetProbability(n));
+                if (n == 30 || SingletonBase<TreasureProbabilityData>.Instance.GetPropType(n + 1) != currentProType)
                 {
                     Dictionary<int, float> dic = new Dictionary<int, float>();
                     foreach (int a in singleProbabilityDic.Keys)
                     {
                         dic.Add(a, singleProbabilityDic[a]);
                     }
-                    normalTreasureSingleProbability.Add(lastPropType, dic);
+                    normalTreasureSingleProbability.Add(currentProType, dic);
                     singleProbabilityDic.Clear();
-
-                    if (n == 30)
-                    {
-                        lastPropType = SingletonBase<TreasureProbabilityData>.Instance.GetPropType(n + 1);
-                    }
-                    else
-                    {  
-                        lastPropType = currentProType;
-                    }
-                }
-                else
-                {
-                    singleProbabilityDic.Add(n, SingletonBase<TreasureProbabilityData>.Instance.GetProbability(n));
                 }
             }
             //免费宝箱
@@ -119,28 +106,16 @@ public class TreasureWinningPanel : PanelBase
                     freeTreasureTotalProbability.Add(currentProType, SingletonBase<TreasureProbabilityData>.Instance.GetProbability(n));
                 }
 
-                if (currentProType != lastPropType || n == 50)
+                singleProbabilityDic.Add(n, SingletonBase<TreasureProbabilityData>.Instance.GetProbability(n));
+                if (n == 50 || SingletonBase<TreasureProbabilityData>.Instance.GetPropType(n + 1) != currentProType)
                 {
                     Dictionary<int, float> dic = new Dictionary<int, float>();
                     foreach (int a in singleProbabilityDic.Keys)
                     {
                         dic.Add(a, singleProbabilityDic[a]);
                     }
-                    freeTreasureSingleProbability.Add(lastPropType, dic);
+                    freeTreasureSingleProbability.Add(currentProType, dic);
                     singleProbabilityDic.Clear();
-
-                    if (n == 50)
-                    {
-                        lastPropType = SingletonBase<TreasureProbabilityData>.Instance.GetPropType(n + 1);
-                    }
-                    else
-                    {
-                        lastPropType = currentProType;
-                    }
-                }
-                else
-                {
-                    singleProbabilityDic.Add(n, SingletonBase<TreasureProbabilityData>.Instance.GetProbability(n));
                 }
             }
             //金宝箱
@@ -164,21 +139,16 @@ public class TreasureWinningPanel : PanelBase
                     }
                 }
 
-                if (currentProType != lastPropType || n == 85)
+                singleProbabilityDic.Add(n, SingletonBase<TreasureProbabilityData>.Instance.GetProbability(n));
+                if (n == 85 || SingletonBase<TreasureProbabilityData>.Instance.GetPropType(n + 1) != currentProType)
                 {
                     Dictionary<int, float> dic = new Dictionary<int, float>();
                     foreach (int a in singleProbabilityDic.Keys)
                     {
                         dic.Add(a, singleProbabilityDic[a]);
                     }
-                    jewelTreasureSingleProbability.Add(lastPropType, dic);
+                    jewelTreasureSingleProbability.Add(currentProType, dic);
                     singleProbabilityDic.Clear();
-
-                    lastPropType = currentProType;
-                }
-                else
-                {
-                    singleProbabilityDic.Add(n, SingletonBase<TreasureProbabilityData>.Instance.GetProbability(n));
                 }
             }
         }

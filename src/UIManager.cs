@@ -164,7 +164,7 @@ public class UIManager : MonoBehaviour {
         {
             CurrentPanelType = panelStack.Peek();
             UIBackgroundMask.Instance.Show(CurrentPanelType);
-            ProppertyDisplayPanel.Instance.ChangeParent(paneltype);
+            ProppertyDisplayPanel.Instance.ChangeParent(CurrentPanelType);
         }      
     }
     private bool IsNeedToPushStack(PanelType paneltype)
@@ -251,7 +251,7 @@ public class UIManager : MonoBehaviour {
     }
     // Update is called once per frame
     void Update () {
-        if (Input.GetKeyDown(KeyCode.Escape) && isCanBack)
+        if (Input.GetKeyDown(KeyCode.Escape) && isCanBack && panelStack.Count > 0)
         {
             Back();
         }
@@ -259,7 +259,7 @@ public class UIManager : MonoBehaviour {
         {
 
         }
-        if (Input.GetKeyDown(KeyCode.A))
+        if (Debug.isDebugBuild && Input.GetKeyDown(KeyCode.A))
         {
             SingletonBase<PlayerData>.Instance.AddPropNum(PropType.Energy, 10);
         }

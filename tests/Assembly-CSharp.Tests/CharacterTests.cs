@@ -28,6 +28,21 @@ namespace GameTests
             }
         }
 
+        // A character unlocked twice (level 2) and not selected can be selected.
+        [Fact]
+        public void ACharacterAboveLevelOneCanBeSelected()
+        {
+            using (Game game = new Game().Boot())
+            {
+                CharacterDetailPanel.Instance.UnlockCharacterByBuildUnit(2);
+                CharacterDetailPanel.Instance.UnlockCharacterByBuildUnit(2);
+
+                game.Run("click CharacterBtn\nwait 1\nclick CharacterRightBtn\nclick SelectBtn");
+                Assert.Contains("\"SelectedModel\":202", File.ReadAllText(game.SaveFile));
+                Assert.Equal(0, game.Errors);
+            }
+        }
+
         [Fact]
         public void AnUpgradePaysItsPropsAndSavesTheLevel()
         {

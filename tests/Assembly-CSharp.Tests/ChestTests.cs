@@ -1,7 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.IO.Compression;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
+using System.Threading.Tasks;
+using UnityEngine;
 using Xunit;
 
 namespace GameTests
@@ -90,6 +96,85 @@ namespace GameTests
             }
         }
 
+        // A reward clicked while its count still runs shows the count that was stored.
+        [Fact]
+        public void ARewardClickedWhileItsCountRunsShowsTheStoredCount()
+        {
+            using (Game game = new Game().Boot())
+            {
+                PlayerData.Instance.SetPropNum(PropType.Key, 149);
+                game.Run("click TreasureBtn\nclick JewelTreasure\nwait 2.6\nclick RewardItem");
+
+                string screen = game.Run("wait 1\nshow");
+                int first = Rewards(screen)[0];
+                Assert.Equal(first, PlayerData.Instance.GetPropNum(PropType.Crystal));
+                Assert.Equal(first, (int)Game.Number(screen, "RewardItem/PropEntry/PropCount: "));
+                Assert.Equal(0, game.Errors);
+            }
+        }
+
+        // Each chest can give every row of the table that is its own, under the row's prop type.
+        [Fact]
+        public void EveryRowOfAChestCanBeDrawnUnderItsPropType()
+        {
+            using (Game game = new Game().Boot())
+            {
+                TreasureProbabilityData table = TreasureProbabilityData.Instance;
+                foreach (TreasureType chest in new[] { TreasureType.Normal, TreasureType.Free, TreasureType.Jewel })
+                {
+                    FieldInfo field = typeof(TreasureWinningPanel).GetField(chest.ToString().ToLower() + "TreasureSingleProbability", BindingFlags.NonPublic | BindingFlags.Instance);
+                    Dictionary<int, Dictionary<int, float>> byType = (Dictionary<int, Dictionary<int, float>>)field.GetValue(TreasureWinningPanel.Instance);
+
+                    Assert.Equal(Enumerable.Range(1, table.GetDataRow()).Where(n => table.GetTreasureType(n) == chest), byType.SelectMany(t => t.Value.Keys).OrderBy(n => n));
+                    Assert.All(byType, t => Assert.All(t.Value.Keys, n => Assert.Equal(t.Key, table.GetPropType(n))));
+                }
+            }
+        }
+
+        // The open time is kept in one form: a device that changes its language or region reads it back the same.
+        [Fact]
+        public void TheChestTimerOutlivesAChangeOfTheDevicesRegion()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            try
+            {
+                using (Game game = new Game())
+                {
+                    CultureInfo.CurrentCulture = new CultureInfo("en-US");
+                    game.Boot();
+                    PlayerData.Instance.SetPropNum(PropType.Energy, 2000);
+                    game.Run("click TreasureBtn\nclick NormalTreasure\nclick NormalTreasure\nclick TreasurePanel/CloseBtn\nwait 1");
+
+                    CultureInfo.CurrentCulture = new CultureInfo("en-GB");
+                    Assert.Contains("NormalTreasure/RemainingTime/Text: 02:59:5", game.Run("click TreasureBtn\nshow"));
+                    Assert.Equal(0, game.Errors);
+                }
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+        }
+
+        // A checkpoint while four normal chests wait drops from the max box, which skips the first reward row
+        // unless no other row has a rate.
+        [Theory]
+        [InlineData("{\"1\":{\"ItemId\":2,\"ItemRate\":0.5,\"ItemCount\":50,\"IconName\":\"icon_energy\"}}")]
+        [InlineData("{\"1\":{\"ItemId\":2,\"ItemRate\":0.5,\"ItemCount\":50,\"IconName\":\"icon_energy\"},\"2\":{\"ItemId\":3,\"ItemRate\":0,\"ItemCount\":1,\"IconName\":\"icon_key\"}}")]
+        public void TheMaxBoxDropsTheFirstRewardWhenNoOtherCanCome(string rewardTable)
+        {
+            using (Game game = new Game())
+            {
+                ConfigBundle("RewardData", rewardTable);
+                game.Boot();
+
+                Task<Transform> drop = Task.Run(() => DropItemManager.Instance.DropReward(Vector3.zero, true));
+                Assert.True(drop.Wait(TimeSpan.FromSeconds(10)));
+                Assert.StartsWith("CoinStack", drop.Result.name);
+                Assert.Equal(0, game.Errors);
+            }
+        }
+
         // Weighted: a weight of 0 comes only when nothing else is left; no key is drawn twice.
         [Fact]
         public void TheDrawIsWeightedWithoutRepeats()
@@ -140,7 +225,30 @@ namespace GameTests
         // Moves a saved open time back, as a player's clock would have gone on.
         private static void MoveBack(Game game, string key, double hours)
         {
-            game.EditSave("Treasure", treasure => treasure[key] = DateTime.Parse((string)treasure[key]).AddHours(-hours).ToString());
+            game.EditSave("Treasure", treasure => treasure[key] = DateTime.Parse((string)treasure[key], CultureInfo.InvariantCulture).AddHours(-hours).ToString(CultureInfo.InvariantCulture));
+        }
+
+        // A downloaded config bundle: every table as shipped but the one given.
+        private static void ConfigBundle(string table, string json)
+        {
+            string folder = AssetBundleFilePath.ServerExtensionDataPath;
+            Directory.CreateDirectory(folder);
+            using (ZipArchive zip = ZipFile.Open(folder + "Android", ZipArchiveMode.Create))
+            using (StreamWriter writer = new StreamWriter(zip.CreateEntry("AssetBundleManifest").Open()))
+            {
+                writer.Write("{\"configdata.normal\":[]}");
+            }
+            using (ZipArchive zip = ZipFile.Open(folder + "configdata.normal", ZipArchiveMode.Create))
+            {
+                foreach (string file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Resources"), "*.json").Where(f => Path.GetFileNameWithoutExtension(f) != table))
+                {
+                    zip.CreateEntryFromFile(file, "assets/config/" + Path.GetFileName(file));
+                }
+                using (StreamWriter writer = new StreamWriter(zip.CreateEntry("assets/config/" + table + ".json").Open()))
+                {
+                    writer.Write(json);
+                }
+            }
         }
     }
 }

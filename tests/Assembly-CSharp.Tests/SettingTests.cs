@@ -85,6 +85,8 @@ namespace GameTests
             using (Game game = new Game().Boot())
             {
                 Assert.Contains("panel: MaininterfacePanel", game.Run("click SettingBtn\nwait 1\nclick EnglishBtn\nkey Escape\nwait 1\nshow"));
+                game.Run("key A\nwait 1");
+                Assert.Equal(0, PlayerData.Instance.GetPropNum(PropType.Energy));
                 Assert.Contains("panel: PausePanel", game.Run("click StartBtn\nwait 3\nkey Escape\nwait 1\nshow"));
                 Assert.Contains("panel: GameEndingScorePanel", game.Run("click PauseQuitBtn\nwait 2\nshow"));
                 Assert.Contains("panel: MaininterfacePanel", game.Run("key Escape\nwait 2\nshow"));

@@ -160,6 +160,20 @@ namespace GameTests
             }
         }
 
+        // Closed over the chest screen, the shop leaves the property bar on the chest screen's canvas.
+        [Fact]
+        public void ClosingTheShopPutsThePropertyBarBackWithTheChestScreen()
+        {
+            using (Game game = new Game().Boot())
+            {
+                Assert.Contains("FourthCanvas/PropertyDisplayPanel/KeyCount", game.Run("click TreasureBtn\nwait 1\nclick ShopBtn\nwait 1\nshow"));
+                string screen = game.Run("click ShopPanel/CloseBtn\nwait 1\nshow");
+                Assert.Contains("panel: TreasurePanel", screen);
+                Assert.Contains("ThirdCanvas/PropertyDisplayPanel/KeyCount", screen);
+                Assert.Equal(0, game.Errors);
+            }
+        }
+
         // The make-up of a missed daily task lacks keys while the property bar is hidden: it stays hidden after.
         [Fact]
         public void TheShortagePanelBringsBackThePropertyBarOnlyIfItWasShown()

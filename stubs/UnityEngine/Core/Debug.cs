@@ -7,6 +7,9 @@ namespace UnityEngine
 {
     public static class Debug
     {
+        // A release build's, as a phone's shipped game is.
+        public static bool isDebugBuild => false;
+
         public static void Log(object message) => Console.Error.WriteLine(message);
 
         public static void LogWarning(object message) => Console.Error.WriteLine("Warning: " + message);
