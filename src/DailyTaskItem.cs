@@ -9,7 +9,7 @@ public class DailyTaskItem : MonoBehaviour {
 	public Text[] textArray;
 	public Image[] imageArray;
 
-	public void Init(int id, DailyTaskItemState state) {
+	public void Init(int id, DailyTaskItemState state, bool isAward = false) {
 		titleText.transform.parent.gameObject.SetActive (true);
 		titleText.text = "第" + id.ToString () + "天";
 		int[] count = SingletonBase<DailyTaskData>.Instance.GetAwardCount (id);
@@ -39,8 +39,10 @@ public class DailyTaskItem : MonoBehaviour {
 		} else if (state == DailyTaskItemState.Complete) {
 			missObj.SetActive (false);
 			completeObj.SetActive (true);
-			for (int i=0;i<length;i++) {
-				SingletonBase<PlayerData>.Instance.AddPropNum (SingletonBase<PropTypeData>.Instance.GetPropType (type [i]), count [i]);
+			if (isAward) {
+				for (int i=0;i<length;i++) {
+					SingletonBase<PlayerData>.Instance.AddPropNum (SingletonBase<PropTypeData>.Instance.GetPropType (type [i]), count [i]);
+				}
 			}
 			imageArray [0].transform.parent.gameObject.SetActive (false);
 			imageArray [1].transform.parent.gameObject.SetActive (false);

@@ -53,12 +53,12 @@ public class DailyTaskManager : SingletonMonoBehaviour<DailyTaskManager> {
 		if (string.IsNullOrEmpty(lastDate)) {
 			Debug.Log ("第一次安装进入游戏");
 			ResetToFirstDay ();
-		} else if ((DateTime.Now - DateTime.Parse (lastDate)).TotalDays  >= 3) {
+		} else if ((DateTime.Now.Date - DateTime.Parse (lastDate).Date).TotalDays  >= 3) {
 			Debug.Log ("重置到第一天");
 			ResetToFirstDay ();
-		} else if((DateTime.Now - DateTime.Parse (lastDate)).TotalDays > 2) {
+		} else if((DateTime.Now.Date - DateTime.Parse (lastDate).Date).TotalDays >= 2) {
 			UpdateNextTwoDay ();
-		} else if((DateTime.Now - DateTime.Parse (lastDate)).TotalDays > 1) {
+		} else if((DateTime.Now.Date - DateTime.Parse (lastDate).Date).TotalDays >= 1) {
 			UpdateNextDay ();
 		} else {
 			currentDays = SingletonBase<PlayerData>.Instance.GetCurrentDays ();
@@ -152,7 +152,7 @@ public class DailyTaskManager : SingletonMonoBehaviour<DailyTaskManager> {
 				SingletonBase<PlayerData>.Instance.SetCurrentSixTaskId (currentTaskIds);
 			}  else {
 				UpdateDays (currentDays - 1, true);
-				List<int> tmp = RandomGenerationTask (3);
+				List<int> tmp = RandomGenerationTask (5);
 				for (int i = 0; i < tmp.Count; i++) {
 					currentTaskIds [6 - tmp.Count + i] = tmp[i];
 				}
@@ -216,7 +216,7 @@ public class DailyTaskManager : SingletonMonoBehaviour<DailyTaskManager> {
 				SingletonBase<PlayerData>.Instance.SetCurrentSixTaskId (currentTaskIds);
 			} else {
 				UpdateDays (currentDays - 2, true);
-				List<int> tmp = RandomGenerationTask (3);
+				List<int> tmp = RandomGenerationTask (4);
 				for (int i = 0; i < tmp.Count; i++) {
 					currentTaskIds [6 - tmp.Count + i] = tmp[i];
 				}
@@ -259,6 +259,7 @@ public class DailyTaskManager : SingletonMonoBehaviour<DailyTaskManager> {
 			TaskStateChangeEvent (currentTaskState);
 		}
 		SingletonBase<PlayerData>.Instance.SaveData ();
+		StopCoroutine ("IEnumerator");
 		StartCoroutine ("IEnumerator");
 	}
 
@@ -274,6 +275,11 @@ public class DailyTaskManager : SingletonMonoBehaviour<DailyTaskManager> {
 			SingletonBase<PlayerData>.Instance.SetTaskState (DailyTaskState.Complete.ToString());
 			SingletonBase<PlayerData>.Instance.SetDailyTaskLastDate (DateTime.Now.ToString ());
 			SingletonBase<PlayerData>.Instance.SetCurrentDays (currentDays);
+			int[] awardCount = SingletonBase<DailyTaskData>.Instance.GetAwardCount (currentDays);
+			int[] awardType = SingletonBase<DailyTaskData>.Instance.GetAwardType (currentDays);
+			for (int i = 0; i < awardCount.Length; i++) {
+				SingletonBase<PlayerData>.Instance.AddPropNum (SingletonBase<PropTypeData>.Instance.GetPropType (awardType [i]), awardCount [i]);
+			}
 			if (currentDays == 15 || currentDays == signTotalDays) {
 				SingletonBase<PlayerData>.Instance.SetRewardJewelTreasureState (true);
 			}

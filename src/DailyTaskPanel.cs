@@ -159,13 +159,6 @@ public class DailyTaskPanel : PanelBase
         {
             supperRewardConplete.SetActive(true);
             supperRewardText.gameObject.SetActive(false);
-
-
-            if (!SingletonBase<PlayerData>.Instance.GetRewardJewelTreasureState())
-            {
-                SingletonBase<PlayerData>.Instance.SetRewardJewelTreasureState(true);
-            }
-
         }
     }
 
@@ -239,6 +232,7 @@ public class DailyTaskPanel : PanelBase
             else if (i == SingletonMonoBehaviour<DailyTaskManager>.Instance.currentDays)
             {
                 taskItemArray[i - numArray[0]].Init(i, DailyTaskItemState.Current);
+                particle.gameObject.SetActive(true);
                 particle.transform.SetParent(taskItemArray[i - numArray[0]].transform);
                 particle.transform.localPosition = Vector3.zero;
                 particle.transform.localScale = Vector3.one;
@@ -311,7 +305,7 @@ public class DailyTaskPanel : PanelBase
                     Debug.LogError("missIndex is erorr");
                     return;
                 }
-                taskItemArray[missIndex].Init(missId, DailyTaskItemState.Complete);
+                taskItemArray[missIndex].Init(missId, DailyTaskItemState.Complete, true);
 
             }
             else if (SingletonMonoBehaviour<DailyTaskManager>.Instance.currentTaskState == DailyTaskState.MissTwo)
@@ -321,8 +315,8 @@ public class DailyTaskPanel : PanelBase
                     Debug.LogError("missIndex is erorr");
                     return;
                 }
-                taskItemArray[missIndex].Init(missId, DailyTaskItemState.Complete);
-                taskItemArray[missIndex - 1].Init(missId - 1, DailyTaskItemState.Complete);
+                taskItemArray[missIndex].Init(missId, DailyTaskItemState.Complete, true);
+                taskItemArray[missIndex - 1].Init(missId - 1, DailyTaskItemState.Complete, true);
             }
 
             taskDetailObj.SetActive(true);

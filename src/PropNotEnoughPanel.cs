@@ -35,10 +35,7 @@ public class PropNotEnoughPanel : PanelBase
     /// <param name="propCount">需要道具数量</param>
     public void InitData(int propCount, PropType type, Action e = null)
     {
-        if (e != null)
-        {
-            Callback = e;
-        }
+        Callback = e;
 
         lackPropType = type;
         lackPropCount = propCount;

@@ -83,6 +83,13 @@ namespace GameTests
                 JsonNode task = game.Save()["DailyTask"];
                 Assert.Equal(2, (int)task["CurrentDays"]);
                 Assert.Equal("Running", (string)task["TaskState"]);
+
+                // Day 2 completed late yesterday: the midnight countdown's CreateTask opens day 3, though not 24 hours have passed.
+                CompleteToday();
+                PlayerData.Instance.SetDailyTaskLastDate(DateTime.Today.AddMinutes(-1).ToString());
+                DailyTaskManager.Instance.CreateTask();
+                Assert.Equal(3, DailyTaskManager.Instance.currentDays);
+                Assert.Equal(DailyTaskState.Running, DailyTaskManager.Instance.currentTaskState);
                 Assert.Equal(0, game.Errors);
             }
         }
@@ -98,7 +105,7 @@ namespace GameTests
                 Assert.Equal(1, DailyTaskManager.Instance.currentSixDays[0]);
                 Assert.Contains("MissDetail/Cost: 5", game.Run("click DailyTaskBtn\nshow"));
 
-                // The cells drawn complete add their days' awards (a key each) meanwhile: count only what is taken.
+                // The made-up day adds its award (a key) meanwhile: count only what is taken.
                 int keys = PlayerData.Instance.GetPropNum(PropType.Key), taken = 0;
                 PlayerData.Instance.KeyChangeEvent += n => { taken += Math.Max(0, keys - n); keys = n; };
                 game.Run("click SureCostBtn");
@@ -146,6 +153,11 @@ namespace GameTests
                 string screen = game.Run("click CancelCostBtn\nshow");
 
                 Assert.Contains("TaskDetail/Progress", screen);
+                // One midnight countdown goes on: one tick a frame.
+                int ticks = 0, frame = UnityEngine.Time.frameCount;
+                DailyTaskManager.Instance.CountDownEvent += (h, m, s) => ticks++;
+                game.Run("wait 1");
+                Assert.Equal(UnityEngine.Time.frameCount - frame, ticks);
                 JsonNode task = game.Save()["DailyTask"];
                 Assert.Equal(1, (int)task["CurrentDays"]);
                 Assert.Equal("Running", (string)task["TaskState"]);
@@ -170,6 +182,16 @@ namespace GameTests
 
                 Assert.Contains("panel: TreasureWinningPanel", screen);
                 Assert.False(PlayerData.Instance.GetRewardJewelTreasureState());
+
+                // Later that day the panel again: no second chest, and no day's award again.
+                game.Run("wait 10\nquit");
+                string props = game.Save()["Prop"].ToJsonString();
+                game.Boot();
+                screen = game.Run("click DailyTaskBtn\nclick DailyCloseBtn\nclick DailyTaskBtn\nclick SuperReward\nwait 1\nshow");
+                Assert.DoesNotContain("panel: TreasureWinningPanel", screen);
+                Assert.False(PlayerData.Instance.GetRewardJewelTreasureState());
+                game.Run("quit");
+                Assert.Equal(props, game.Save()["Prop"].ToJsonString());
                 Assert.Equal(0, game.Errors);
             }
         }
@@ -199,18 +221,24 @@ namespace GameTests
             }
         }
 
-        [Fact]
-        public void AMovedWindowDrawsThreeNewTasksIntoItsLastThreeDays()
+        // A moved window draws new tasks for today and the days after it, one or two days on.
+        [Theory]
+        [InlineData(5, 1, 1)]
+        [InlineData(4, 2, 2)]
+        [InlineData(5, 2, 2)]
+        public void AMovedWindowDrawsNewTasksFromTodayOn(int day, int daysAgo, int todayIndex)
         {
             using (Game game = new Game().Boot())
             {
                 int[] before = PlayerData.Instance.GetCurrentSixTaskId().ToArray();
-                SetDay(game, 5, "Complete", "1|2|3|4|5|15", 1);
+                SetDay(game, day, "Complete", "1|2|3|4|5|15", daysAgo);
                 int[] after = PlayerData.Instance.GetCurrentSixTaskId().ToArray();
 
-                Assert.Equal(before.Take(3), after.Take(3));
-                Assert.Empty(after.Skip(3).Intersect(before));
-                Assert.Equal(3, after.Skip(3).Distinct().Count());
+                Assert.Equal(day + daysAgo - todayIndex, DailyTaskManager.Instance.currentSixDays[0]);
+                Assert.Equal(after[todayIndex], DailyTaskManager.Instance.CurrentTaskId);
+                Assert.Equal(before.Take(todayIndex), after.Take(todayIndex));
+                Assert.Empty(after.Skip(todayIndex).Intersect(before));
+                Assert.Equal(6 - todayIndex, after.Skip(todayIndex).Distinct().Count());
             }
         }
 
