@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class DailyTaskManager : SingletonMonoBehaviour<DailyTaskManager> {
 
@@ -53,12 +54,12 @@ public class DailyTaskManager : SingletonMonoBehaviour<DailyTaskManager> {
 		if (string.IsNullOrEmpty(lastDate)) {
 			Debug.Log ("第一次安装进入游戏");
 			ResetToFirstDay ();
-		} else if ((DateTime.Now.Date - DateTime.Parse (lastDate).Date).TotalDays  >= 3) {
+		} else if ((DateTime.Now.Date - DateTime.Parse (lastDate, CultureInfo.InvariantCulture).Date).TotalDays  >= 3) {
 			Debug.Log ("重置到第一天");
 			ResetToFirstDay ();
-		} else if((DateTime.Now.Date - DateTime.Parse (lastDate).Date).TotalDays >= 2) {
+		} else if((DateTime.Now.Date - DateTime.Parse (lastDate, CultureInfo.InvariantCulture).Date).TotalDays >= 2) {
 			UpdateNextTwoDay ();
-		} else if((DateTime.Now.Date - DateTime.Parse (lastDate).Date).TotalDays >= 1) {
+		} else if((DateTime.Now.Date - DateTime.Parse (lastDate, CultureInfo.InvariantCulture).Date).TotalDays >= 1) {
 			UpdateNextDay ();
 		} else {
 			currentDays = SingletonBase<PlayerData>.Instance.GetCurrentDays ();
@@ -77,7 +78,7 @@ public class DailyTaskManager : SingletonMonoBehaviour<DailyTaskManager> {
 		currentDays = 1;
 		currentTaskState = DailyTaskState.Running;
 		SingletonBase<PlayerData>.Instance.SetTaskState(DailyTaskState.Running.ToString());
-		SingletonBase<PlayerData>.Instance.SetDailyTaskLastDate (DateTime.Now.ToString());
+		SingletonBase<PlayerData>.Instance.SetDailyTaskLastDate (DateTime.Now.ToString(CultureInfo.InvariantCulture));
 		SingletonBase<PlayerData>.Instance.SetCurrentDays (currentDays);
 		currentTaskIds = RandomGenerationTask(6);
 		SingletonBase<PlayerData>.Instance.SetCurrentSixTaskId (currentTaskIds);
@@ -169,7 +170,7 @@ public class DailyTaskManager : SingletonMonoBehaviour<DailyTaskManager> {
 			Debug.Log ("签到下1天");
 			currentTaskState = DailyTaskState.Running;
 			SingletonBase<PlayerData>.Instance.SetCurrentDays (currentDays);
-			SingletonBase<PlayerData>.Instance.SetDailyTaskLastDate (DateTime.Now.ToString());
+			SingletonBase<PlayerData>.Instance.SetDailyTaskLastDate (DateTime.Now.ToString(CultureInfo.InvariantCulture));
 			break;
 		}
 		SingletonBase<PlayerData>.Instance.SetTaskState (currentTaskState.ToString ());
@@ -243,7 +244,7 @@ public class DailyTaskManager : SingletonMonoBehaviour<DailyTaskManager> {
 		SingletonBase<PlayerData>.Instance.SetCurrentDays (currentDays);
 		currentTaskState = DailyTaskState.Running;
 		SingletonBase<PlayerData>.Instance.SetTaskState (DailyTaskState.Running.ToString());
-		SingletonBase<PlayerData>.Instance.SetDailyTaskLastDate (DateTime.Now.ToString ());
+		SingletonBase<PlayerData>.Instance.SetDailyTaskLastDate (DateTime.Now.ToString (CultureInfo.InvariantCulture));
 		if (TaskStateChangeEvent != null) {
 			TaskStateChangeEvent (currentTaskState);
 		}
@@ -273,7 +274,7 @@ public class DailyTaskManager : SingletonMonoBehaviour<DailyTaskManager> {
 				TaskStateChangeEvent (DailyTaskState.Complete);
 			}
 			SingletonBase<PlayerData>.Instance.SetTaskState (DailyTaskState.Complete.ToString());
-			SingletonBase<PlayerData>.Instance.SetDailyTaskLastDate (DateTime.Now.ToString ());
+			SingletonBase<PlayerData>.Instance.SetDailyTaskLastDate (DateTime.Now.ToString (CultureInfo.InvariantCulture));
 			SingletonBase<PlayerData>.Instance.SetCurrentDays (currentDays);
 			int[] awardCount = SingletonBase<DailyTaskData>.Instance.GetAwardCount (currentDays);
 			int[] awardType = SingletonBase<DailyTaskData>.Instance.GetAwardType (currentDays);

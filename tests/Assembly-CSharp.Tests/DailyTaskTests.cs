@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
@@ -193,6 +194,32 @@ namespace GameTests
                 game.Run("quit");
                 Assert.Equal(props, game.Save()["Prop"].ToJsonString());
                 Assert.Equal(0, game.Errors);
+            }
+        }
+
+        // The day's date is kept in one form: a device that changes its region reads it back the same.
+        [Fact]
+        public void ACompletedDayOutlivesAChangeOfTheDevicesRegion()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            try
+            {
+                using (Game game = new Game())
+                {
+                    CultureInfo.CurrentCulture = new CultureInfo("en-US");
+                    game.Boot();
+                    CompleteToday();
+                    game.Run("quit");
+
+                    CultureInfo.CurrentCulture = new CultureInfo("en-GB");
+                    game.Boot();
+                    Assert.Equal(DailyTaskState.Complete, DailyTaskManager.Instance.currentTaskState);
+                    Assert.Equal(0, game.Errors);
+                }
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
             }
         }
 
