@@ -329,6 +329,7 @@ public class Building3DItemUpgradeEffect3 : Building3DItemUpgradeEffectBase
             }
             else if (m.name.Contains("light") && lightMaterial != null)
             {
+                m.gameObject.SetActive(true);
                 m.material = lightMaterial;
             }
             else if (m.name.Contains("shuijing") && shuijingMaterial != null)

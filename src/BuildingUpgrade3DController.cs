@@ -71,6 +71,11 @@ public class BuildingUpgrade3DController : MonoBehaviour
         SingletonBase<ResourcesLoadManager>.Instance.UnLoadUnUseRes();
     }
 
+    void OnDestroy()
+    {
+        SingletonBase<PlayerData>.Instance.BuildUnitStateChangeEvent -= UnlockBuildUnitState;
+    }
+
     void UnlockBuildUnitState(int[] state)
     {
         buildUnitUnlockState = state;

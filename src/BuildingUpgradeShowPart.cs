@@ -88,7 +88,10 @@ public class BuildingUpgradeShowPart
 
 		foreach (var item in materialSet)
 		{
-			action(item);
+			if (action(item))
+			{
+				break;
+			}
 		}
 	}
 }

@@ -21,19 +21,22 @@ public class  CombineMesh : MonoBehaviour {
 
         Dictionary<string, List<CombineInstance>> infos = new Dictionary<string, List<CombineInstance>>();
         for (int i = 0; i < meshFilters.Length; i++) {
+            // This object's own mesh stays in place: destroying it would take the combined result too.
+            if (meshFilters[i].gameObject == this.gameObject) {
+                continue;
+            }
 
             //构造CombineInstance
             CombineInstance info = new CombineInstance();
-            // The mesh accessor returns a per-object instance. The combine reads it before the
-            // deferred Destroy runs at end of frame.
-            info.mesh = meshFilters[i].mesh;
+            // The shared mesh is read, so no per-object copy is left behind by the Destroy below.
+            info.mesh = meshFilters[i].sharedMesh;
             // Vertices are baked in world space.
             info.transform = meshFilters[i].transform.localToWorldMatrix;
             //获取当前网格的材质
             MeshRenderer render = meshFilters[i].GetComponent<MeshRenderer>();
 
-            Material mat = render.sharedMaterial;
-            // Objects without a material are skipped and left in place.
+            Material mat = render != null ? render.sharedMaterial : null;
+            // Objects without a renderer or a material are skipped and left in place.
             if (mat == null) {
                 Debug.Log("loss mat " + meshFilters[i].gameObject.name);
                 continue;

@@ -15,11 +15,17 @@ public class GlowEffectControl : MonoBehaviour
     // Use this for initialization
     public void Init()
     {
+        PlayerData.Instance.QualityLevelChangeEvent -= QualityChangeHandler;
         PlayerData.Instance.QualityLevelChangeEvent += QualityChangeHandler;
         if (!QualitySetting.Instance.IsHighQuality)
         {
             TurnOffGlowEffect();
         }
+    }
+
+    private void OnDestroy()
+    {
+        PlayerData.Instance.QualityLevelChangeEvent -= QualityChangeHandler;
     }
 
     public void TurnOnGlowEffect()

@@ -90,6 +90,7 @@ public class MaininterfacePanel : PanelBase
             }
             else 
             {
+                characterTipTran.DOKill();
                 characterTipTran.localScale = Vector3.zero;
             }
         }

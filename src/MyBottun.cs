@@ -23,8 +23,14 @@ public class MyBottun : Button
     private bool isDown;
     public bool UseOnReleaseInsteadOfOnUp { get { return useOnReleaseInsteadOfOnUp; } }
 
-    void OnEnable()
+    protected override void OnEnable()
     {
+        base.OnEnable();
+        // A tween cut short by a disable left a partial scale: back to rest before it is re-read.
+        if (internalTweenInProgress)
+        {
+            transform.localScale = onUpScale;
+        }
         internalTweenInProgress = false;
         tweenTimeElapsed = 0f;
         // Rest scale is re-read on every enable, and the pressed scale derives from it, e.g. rest

@@ -39,4 +39,12 @@ public class ShadowProjector : MonoBehaviour  {
         _projector.nearClipPlane = _lightCamera.nearClipPlane;
         _projector.farClipPlane = _lightCamera.farClipPlane;
     }
+
+    void OnDestroy()
+    {
+        if (_shadowTex != null)
+        {
+            Destroy(_shadowTex);
+        }
+    }
 }

@@ -135,7 +135,8 @@ public class UIDotweenEffect : MonoBehaviour
 
         if (useTime <= 0)
         {
-            // With no tween, a non-low-quality rewind never invokes the stored callback.
+            // With no tween, the stored callback is invoked at once.
+            EventHandler();
             return;
         }
 
@@ -176,10 +177,15 @@ public class UIDotweenEffect : MonoBehaviour
     }
 
     /// <summary>
-    /// Unity also calls a method with this name in the editor when the component is added or reset.
+    /// Unity also calls a method with this name in the editor when the component is added or reset,
+    /// before any target is assigned; then it does nothing.
     /// </summary>
     public void Reset()
     {
+        if (tweenRectTransform == null)
+        {
+            return;
+        }
         tweenRectTransform.DOKill();
 
         switch (effectType)

@@ -123,6 +123,34 @@ namespace GameTests
             }
         }
 
+        // Unit 0's effect (Effect3) hides the glow meshes named light while it plays; the skip brings them back.
+        [Fact]
+        public void SkippingAnUpgradeBringsBackItsLightMeshes()
+        {
+            using (Game game = new Game().Boot())
+            {
+                PlayerData.Instance.AddPropNum(PropType.Energy, 1000);
+                Transform unit = BuildingUpgrade3DController.Instance.BuildingGroupListContainer.GetChild(0).Find("Unit0");
+                Building3DItemUpgradeEffect3 effect = unit.GetComponent<Building3DItemUpgradeEffect3>();
+                effect.lightMaterial = new Material((Shader)null);
+                effect.lightUpgradeMaterial = new Material((Shader)null);
+                GameObject light = new GameObject("light");
+                light.AddComponent<MeshRenderer>();
+                light.transform.SetParent(unit.Find("L1"));
+                BuildingUpgradeShowPart part = new BuildingUpgradeShowPart { upgradeParts = new[] { unit.Find("L1") } };
+                part.Init();
+                unit.GetComponent<Building3DItemBase>().buildingUpgradeShowParts[0] = part;
+
+                game.Run("click BuildingBtn\nwait 1");
+                ClickUpgrade(0);
+                game.Run("wait 3\nclick SkipMask\nclick SkipMask\nwait 0.5");
+
+                Assert.Equal(PanelType.MaininterfacePanel, UIManager.Instance.CurrentPanelType);
+                Assert.True(light.activeInHierarchy);
+                Assert.Equal(0, game.Errors);
+            }
+        }
+
         [Fact]
         public void TheLastUnitReachingLevelFiveUnlocksTheNextBuilding()
         {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -46,6 +47,80 @@ namespace GameTests
             Assert.Equal(0, child.layer);
             Util.ChangeLayer(root.transform, 8, true);
             Assert.Equal(8, child.layer);
+        }
+
+        // The object carrying CombineMesh has a mesh of its own, and one child a mesh filter with no renderer.
+        [Fact]
+        public void CombineMeshKeepsItsObjectAndTheCombinedResult()
+        {
+            using (Game game = new Game().Boot())
+            {
+                Material material = new Material((Shader)null) { name = "wall" };
+                GameObject root = new GameObject("Street");
+                root.AddComponent<MeshFilter>().mesh = new Mesh();
+                root.AddComponent<MeshRenderer>().sharedMaterial = material;
+                for (int i = 0; i < 2; i++)
+                {
+                    GameObject house = new GameObject("House" + i);
+                    house.transform.SetParent(root.transform);
+                    house.AddComponent<MeshFilter>().mesh = new Mesh();
+                    house.AddComponent<MeshRenderer>().sharedMaterial = material;
+                }
+                GameObject bare = new GameObject("Bare");
+                bare.transform.SetParent(root.transform);
+                bare.AddComponent<MeshFilter>().mesh = new Mesh();
+                root.AddComponent<CombineMesh>();
+                game.Run("wait 0.1");
+
+                Assert.True(root != null);
+                Assert.NotNull(root.transform.Find("Combine/wall"));
+                Assert.Null(root.transform.Find("House0"));
+                Assert.NotNull(root.transform.Find("Bare"));
+                Assert.Equal(0, game.Errors);
+            }
+        }
+
+        // A panel hidden by the click of its own button, while its release tween still runs, then shown again.
+        [Fact]
+        public void MyBottunComesBackAtItsRestScale()
+        {
+            using (Game game = new Game().Boot())
+            {
+                GameObject go = new GameObject("Btn");
+                MyBottun button = go.AddComponent<MyBottun>();
+                PointerEventData data = new PointerEventData(null);
+                for (int i = 0; i < 2; i++)
+                {
+                    button.OnPointerDown(data);
+                    game.Run("wait 0.5");
+                    button.OnPointerUp(data);
+                    go.SetActive(false);
+                    go.SetActive(true);
+                    game.Run("wait 0.5");
+                }
+                button.OnPointerDown(data);
+                game.Run("wait 0.5");
+
+                Assert.Equal(Vector3.one * 0.9f, go.transform.localScale);
+            }
+        }
+
+        // A panel whose effect has no tween time hides at once on its close button.
+        [Fact]
+        public void APanelWhoseEffectHasNoTweenTimeStillHides()
+        {
+            using (Game game = new Game().Boot())
+            {
+                game.Run("click DailyTaskBtn\nwait 1");
+                foreach (UIDotweenEffect effect in GameObject.Find("DailyTaskPanel").GetComponentsInChildren<UIDotweenEffect>())
+                {
+                    effect.useTime = 0;
+                }
+                string screen = game.Run("click DailyCloseBtn\nwait 1\nshow");
+
+                Assert.DoesNotContain("DailyTaskPanel", screen);
+                Assert.Equal(0, game.Errors);
+            }
         }
     }
 }

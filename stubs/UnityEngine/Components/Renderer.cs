@@ -57,5 +57,8 @@ namespace UnityEngine
     public sealed class MeshFilter : Component
     {
         public Mesh mesh { get; set; }
+
+        // The stand-in's mesh is never copied, so the shared mesh is the same one.
+        public Mesh sharedMesh => mesh;
     }
 }

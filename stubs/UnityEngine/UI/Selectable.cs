@@ -12,6 +12,12 @@ namespace UnityEngine.UI
         // Active in the hierarchy, enabled and interactable.
         protected bool IsPressable() => enabled && gameObject.activeInHierarchy && interactable;
 
+        // The engine registers the selectable for navigation and sets its visual state here; the stand-in has
+        // neither.
+        protected virtual void OnEnable()
+        {
+        }
+
         public virtual void OnPointerDown(PointerEventData eventData)
         {
         }
