@@ -308,6 +308,10 @@ public class CreateSectionManager : MonoBehaviour
     public void CreateFirstSection()
     {
         SectionStruct section = GetSectionByPriority();
+        if (section == null)
+        {
+            return;
+        }
         section.isFlySection = false;
         var section1 = CreateSection(section, new Vector3(0, 0, 23.5f));
 
@@ -321,6 +325,10 @@ public class CreateSectionManager : MonoBehaviour
     public void CreateNextSection(Vector3 pos)
     {
         SectionStruct section = GetSectionByPriority();
+        if (section == null)
+        {
+            return;
+        }
         section.isFlySection = false;
         var section1 = CreateSection(section, pos);
 
@@ -336,6 +344,7 @@ public class CreateSectionManager : MonoBehaviour
         if (flySectionStructList == null || flySectionStructList.Count < 1)
         {
             print("FlySectionStructList数据为空！");
+            return;
         }
 
         int index = Random.Range(0, flySectionStructList.Count);
@@ -386,6 +395,7 @@ public class CreateSectionManager : MonoBehaviour
         if (list == null || list.Count < 1)
         {
             print("SectionStructList数据为空！");
+            return null;
         }
         // 排序
         list.Sort(CompareSection);

@@ -368,21 +368,27 @@ public class GameData : SingletonBase<GameData>
             case TaskType.ContinueNoColletCoin:
                 // Streak tasks always start from zero each run, with the mark at RunTime 0.
                 PreTimeColletCoin = 0;
+                TaskContinueNoColletCoin = 0;
                 break;
             case TaskType.ContinueNoCollision:
                 PreTimeCollision = 0;
+                TaskContinueNoCollision = 0;
                 break;
             case TaskType.ContinueNoGoThroughSlideRoadblocks:
                 PreTimeGoThroughSlideRoadblocks = 0;
+                TaskContinueNoGoThroughSlideRoadblocks = 0;
                 break;
             case TaskType.ContinueNoSkipBox:
                 PreTimeSkinBox = 0;
+                TaskContinueNoSkipBox = 0;
                 break;
             case TaskType.ContinueStayLeftMid:
                 PreTimeStayRight = 0;
+                TaskContinueStayLeftMid = 0;
                 break;
             case TaskType.ContinueStayRightMid:
                 PreTimeStayLeft = 0;
+                TaskContinueStayRightMid = 0;
                 break;
             case TaskType.EnterTransferGate:
                 TaskEnterTransferGate = SingletonBase<PlayerData>.Instance.GetCurrentTaskCompleteCount();

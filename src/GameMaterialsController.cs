@@ -110,6 +110,7 @@ public class GameMaterialsController : MonoBehaviour
         // Null marks the track as straight, so any configured scene passed to ChangeCurve
         // afterwards is applied.
         curSceneType = SceneType.Null;
+        DOTween.Kill("ChangeCurve");
         if (isAnim)
         {
             isRealTimeControl = true;
@@ -135,6 +136,7 @@ public class GameMaterialsController : MonoBehaviour
 
     void ChangeToCurve(CurveConfigure conf, bool isAnim = true)
     {
+        DOTween.Kill("ChangeCurve");
         turnOnCurve = true;
         if (isAnim)
         {

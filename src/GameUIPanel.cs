@@ -200,7 +200,10 @@ public class GameUIPanel : PanelBase
         if (propCountDownList.Contains(fillAmount.transform) == false)
         {
             propCountDownList.Add(fillAmount.transform);
-            fillAmount.transform.localPosition = new Vector3((propCountDownList.Count - 1) * 180, 0, 0);
+        }
+        for (int i = 0; i < propCountDownList.Count; i++)
+        {
+            propCountDownList[i].localPosition = new Vector3(i * 180, 0, 0);
         }
         fillAmount.SetFillAmount(1 - ratio);
         if (ratio <= 0)

@@ -160,12 +160,12 @@ public class PlayerCamera : MonoBehaviour
         }
         targetPos.x = selfTran.position.x + tSpeed;
 
-        // Fly mode sets the position directly and leaves curCameraPos at its last value, which the
-        // shake still uses.
+        // Fly mode sets the position directly; curCameraPos follows it for the shake.
         if (curCameraType == CameraType.Fly)
         {
             //飞的话 就可以不平滑了 直接赋值 随便整整就OK啦
-            selfTran.position = new Vector3(targetPos.x, targetPos.y, targetPos.z);
+            curCameraPos = new Vector3(targetPos.x, targetPos.y, targetPos.z);
+            selfTran.position = curCameraPos;
             return;
         }
 

@@ -322,6 +322,7 @@ public class PlayerController : MonoBehaviour
 
             playerParticle.ShowParticle(PlayerParticleControl.PlayerParticleType.Dizziness, 0f, selfTran);
         }
+        isFrontDizz = false;
     }
 
     public void EndDizz() //1 眩晕结束
@@ -486,7 +487,7 @@ public class PlayerController : MonoBehaviour
             PlayerCamera.Instance.isXOffset = false;
         }
         //被静态碰撞
-        if (!isDelayDead)
+        else if (!isDelayDead)
             AudioManager.Instance.PlaySound(SoundName.HitStaticObstacle);
 
         isDelayDead = false;

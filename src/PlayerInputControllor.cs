@@ -60,7 +60,7 @@ public class PlayerInputControllor : MonoBehaviour
         PlayerInputType input = PlayerInputType.Null;
         if (!isCanTouch)
         {
-            return inputType;
+            return input;
         }
         //模拟输入
         if(simulateInput)

@@ -256,8 +256,11 @@ public class PlayerPropControl : MonoBehaviour {
 
     //双倍诗词结束
     private void EndDoubleScore(){
+        if (SingletonBase<GameData>.Instance.IsDoubleScore)
+        {
+            SingletonBase<GameData>.Instance.ScoreMultiple /= 2;
+        }
 		SingletonBase<GameData>.Instance.IsDoubleScore = false;
-        SingletonBase<GameData>.Instance.ScoreMultiple /= 2;
 		GameUIPanel.Instance.StopDoubleScoreCountDown();
     }
 

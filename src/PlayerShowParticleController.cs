@@ -37,6 +37,7 @@ public class PlayerShowParticleController : MonoBehaviour {
 	}
     
     public void ShowParticle(int index = 0){
+        HideParticle();
         particleIndex = index;
 		if (playerIndex == 0 && particleIndex == 1)
 		{

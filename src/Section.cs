@@ -97,7 +97,7 @@ public class Section : MonoBehaviour {
                     }
                 }else {
                     if (itemData.itemId == "6") {//道具组合物体
-                        StartCoroutine(IECreateGroupPrefab(itemBase as GroupBase));
+                        itemBase.StartCoroutine(IECreateGroupPrefab(itemBase as GroupBase));
                     }
                 }
             }else{
@@ -136,7 +136,7 @@ public class Section : MonoBehaviour {
                 if (roadCount==1) {//最后一个road效果
                     CreateSectionManager.Instance.CreateNextSection(roadBase.endPointTran.position);
                 }
-                roadInfoList.RemoveAt(0);
+                roadInfoList.RemoveAt(i);
                 break;
             }
         }

@@ -1,5 +1,8 @@
 using System;
+using System.Collections;
 using System.Linq;
+using System.Reflection;
+using PathologicalGames;
 using UnityEngine;
 using Xunit;
 
@@ -19,6 +22,8 @@ namespace GameTests
         public void Dispose()
         {
             Section.itemCacheTable.Remove(1);
+            Section.roadCacheTable.Remove(1);
+            Section.groupCacheTable.Remove(99);
         }
 
         // A parked car, 12 long, in the right lane from z 12.
@@ -42,6 +47,56 @@ namespace GameTests
                 Assert.InRange(Game.Number(game.Run("click StartBtn\nwait 4\nshow"), "GameUIPanel/Props/" + gauge + ": fill "), 0.01f, 0.2f);
                 Assert.True(Game.Number(game.Run("wait " + (duration - 2) + "\nshow"), "GameUIPanel/Props/" + gauge + ": fill ") > 0.8f);
                 Assert.DoesNotContain("Props/" + gauge, game.Run("wait 2\nshow"));
+                Assert.Equal(0, game.Errors);
+            }
+        }
+
+        // The gauges stand side by side in the order they started: one that ends leaves its place to the next.
+        [Fact]
+        public void PowerUpGaugesCloseUpWhenOneEnds()
+        {
+            using (Game game = new Game().Boot())
+            {
+                Layout("16^Magnet^0*0*5^^|7^Shield^0*0*60^^|10^DoubleCoin^0*0*110^^");
+
+                game.Run("click StartBtn\nwait 15");
+                Assert.Equal(0f, GameUIPanel.Instance.sheildFillAmount.transform.localPosition.x);
+                Assert.Equal(180f, GameUIPanel.Instance.doublecoinFillAmount.transform.localPosition.x);
+                Assert.Equal(0, game.Errors);
+            }
+        }
+
+        // A scene, speed and check point without section rows, or no fly rows: no section is laid and the run goes on.
+        [Fact]
+        public void MissingSectionRowsLayNoSection()
+        {
+            using (Game game = new Game().Boot())
+            {
+                BindingFlags hidden = BindingFlags.NonPublic | BindingFlags.Instance;
+                ((IDictionary)typeof(CreateSectionManager).GetField("sectionDict", hidden).GetValue(CreateSectionManager.Instance)).Remove("City_Two_False");
+                ((IList)typeof(CreateSectionManager).GetField("flySectionStructList", hidden).GetValue(CreateSectionManager.Instance)).Clear();
+                Layout("8^Aircraft^0*0*10^^");
+
+                Assert.Contains("Props/Aircraft", game.Run("click StartBtn\nwait 5\nshow"));
+                Assert.Equal(0, game.Errors);
+            }
+        }
+
+        // A shake in flight jitters round the flying camera.
+        [Fact]
+        public void AShakeInFlightStaysWithTheCamera()
+        {
+            using (Game game = new Game().Boot())
+            {
+                Layout("8^Aircraft^0*0*10^^");
+
+                game.Run("click StartBtn\nwait 6");
+                PlayerCamera.Instance.ShakeCamera();
+                for (int frame = 0; frame < 10; frame++)
+                {
+                    game.Run("wait 0.034");
+                    Assert.InRange(PlayerCamera.Instance.transform.position.z - PlayerController.Instance.transform.position.z - PlayerCamera.Instance.pos.z, -1f, 1f);
+                }
                 Assert.Equal(0, game.Errors);
             }
         }
@@ -90,6 +145,21 @@ namespace GameTests
 
                 Assert.Contains("panel: ResurreecPanel", game.Run("wait 6\nshow"));
                 Assert.True(GameData.Instance.IsDead);
+                Assert.Equal(0, game.Errors);
+            }
+        }
+
+        // A jump into a box's front stuns; once that stun is over, a side hit in the air throws the runner down.
+        [Fact]
+        public void AnAirborneSideHitAfterAFrontStunFallsDown()
+        {
+            using (Game game = new Game().Boot())
+            {
+                Layout("9^Obstacle1^0*0*30^^|17^MovingObs^1.8*0*130^^1*1*3^moveSpeed=0");
+
+                Assert.Contains("state Run stunned", game.Run("click StartBtn\nwait 5.0333\nkey UpArrow\nwait 1\nshow"));
+                Assert.Contains("state FallDown stunned", game.Run("wait 10\nkey UpArrow\nkey RightArrow\nwait 0.2\nshow"));
+                Assert.False(GameData.Instance.IsDead);
                 Assert.Equal(0, game.Errors);
             }
         }
@@ -242,6 +312,61 @@ namespace GameTests
                 Assert.Contains("panel: GameUIPanel", screen);
                 Assert.Equal(1, GameData.Instance.TaskSkipRoadblocks);
                 Assert.Equal(1, GameData.Instance.TaskSlideThroughObstacle);
+                Assert.Equal(0, game.Errors);
+            }
+        }
+
+        // Roads are laid each once, in range, whatever their order in the layout; the next section starts past the last.
+        [Fact]
+        public void RoadsOutOfOrderAreEachLaidOnce()
+        {
+            using (Game game = new Game().Boot())
+            {
+                Section.roadCacheTable[1] = Section.ExplainContentStr("0^B_Road1^0*0*219^^^City_Road1|0^B_Road1^0*0*0^^^City_Road1|0^B_Road1^0*0*43.8^^^City_Road1|"
+                    + "0^B_Road1^0*0*87.6^^^City_Road1|0^B_Road1^0*0*131.4^^^City_Road1|0^B_Road1^0*0*175.2^^^City_Road1");
+
+                game.Run("click StartBtn\nwait 1");
+                float[] roads = PoolManager.Pools["RoadPool"].GetComponentsInChildren<RoadBase>().Select(r => r.transform.position.z).ToArray();
+                Assert.Equal(5, roads.Distinct().Count());
+                Assert.Equal(5, roads.Length);
+                game.Run("wait 5");
+                Assert.Contains(CreateSectionManager.Instance.GetComponentsInChildren<Section>(), s => Math.Abs(s.transform.position.z - (23.5f + 6 * 43.8f)) < 0.01f);
+                Assert.Equal(0, game.Errors);
+            }
+        }
+
+        // A group whose section is recycled while it fills still gets all its items.
+        [Fact]
+        public void AGroupFillsAfterItsSectionIsRecycled()
+        {
+            using (Game game = new Game().Boot())
+            {
+                GameObject prefab = new GameObject("Group");
+                prefab.SetActive(false);
+                prefab.AddComponent<GroupBase>();
+                PoolManager.Pools["ItemPool"].CreatePrefabPool(new PrefabPool(prefab.transform));
+                Section.groupCacheTable[99] = Section.ExplainContentStr(string.Join("|", Enumerable.Range(0, 10).Select(i => "1^Coin^0*0.5*" + 2 * i + "^^")));
+                Layout("6^Group^0*0*140^^^groupId=99");
+
+                game.Run("click StartBtn\nwait 3");
+                Assert.Equal(10, PoolManager.Pools["ItemPool"].GetComponentInChildren<GroupBase>().itemList.Count);
+                Assert.Equal(0, game.Errors);
+            }
+        }
+
+        // A show effect started again before the first one's end replaces it.
+        [Fact]
+        public void AShowEffectStartedTwiceLeavesNoneBehind()
+        {
+            using (Game game = new Game().Boot())
+            {
+                PlayerShowParticleController show = CharacterShowManager.Instance.GetCharacter().modelTran.GetComponent<PlayerShowParticleController>();
+                show.ShowParticle(1);
+                Transform first = (Transform)typeof(PlayerShowParticleController).GetField("jack2LeftBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(show);
+                show.ShowParticle(1);
+
+                game.Run("wait 7");
+                Assert.False(first.gameObject.activeSelf);
                 Assert.Equal(0, game.Errors);
             }
         }

@@ -51,6 +51,11 @@ namespace GameTests
                 Assert.Contains("state Run", screen);
                 Assert.Contains("state Roll", game.Run("key DownArrow\nwait 0.2\nshow"));
                 Assert.Contains("state Run", game.Run("wait 1.5\nshow"));
+
+                // A lock right after a key takes no further moves until it ends.
+                game.Run("key RightArrow");
+                PlayerController.Instance.playerInputController.LockInput();
+                Assert.Equal(0f, Runner(game.Run("wait 1.5\nshow")).x);
                 Assert.Equal(0, game.Errors);
             }
         }
@@ -87,6 +92,8 @@ namespace GameTests
                 Assert.Contains("panel: GameEndingScorePanel", result);
                 Assert.Equal(Game.Number(run, "GameUIPanel/Score: "), Game.Number(result, "GameEndingScorePanel/Score: "));
                 Assert.Equal(Game.Number(run, "GameUIPanel/Energy: "), Game.Number(result, @"GameEndingScorePanel/Energy: \+ *"));
+
+                Assert.Equal(PlayerData.Instance.GetScoreMultiple(), GameData.Instance.ScoreMultiple);
 
                 Assert.Contains("panel: MaininterfacePanel", game.Run("click EndingCloseBtn\nwait 2\nshow"));
                 Assert.Equal(0, game.Errors);
