@@ -315,6 +315,10 @@ public class DailyTaskManager : SingletonMonoBehaviour<DailyTaskManager> {
 	}
 
 	void Update () {
+		// The task keys complete the day's task only in a debug build.
+		if (!Debug.isDebugBuild) {
+			return;
+		}
 		if (Input.GetKeyDown (KeyCode.C)) {
 			Check (TaskType.CollectCoin, 1500);
 		}

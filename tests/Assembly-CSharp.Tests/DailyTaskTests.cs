@@ -61,6 +61,8 @@ namespace GameTests
                 game.Run("quit");
                 game.EditSave("DailyTask", task => { task["CurrentFiveTaskId"] = "1|2|3|4|5|6"; task["CurrentTaskCompleteCount"] = 999; });
                 game.Boot();
+                game.Run("key C\nwait 1");
+                Assert.Equal(DailyTaskState.Running, PlayerData.Instance.GetTaskState());
 
                 Assert.Contains("TaskCompleteTipItem/Text", game.Run("click StartBtn" + string.Concat(Enumerable.Repeat("\nwait 1\nshow", 10))));
                 JsonNode save = game.Save();
