@@ -152,29 +152,6 @@ public class Building3DItemUpgradeEffect1 : Building3DItemUpgradeEffectBase
     public override void SkipUpgradeAnim()
     {
         base.SkipUpgradeAnim();
-        if (curHidePart != null)
-        {
-            curHidePart.HideAll();
-        }
-        curShowPart.ShowAll();
-        curShowPart.DoForAllMeshRenderer(delegate(MeshRenderer m)
-        {
-            if (m.name.Contains("deng") && dengMaterial != null)
-            {
-                m.material = dengMaterial;
-            }
-            else
-            {
-                m.material = showMaterial;
-            }
-            return false;
-        });
-
-        buildingItem.AfterUpgrade();
-        BuildingUpgrade3DController.Instance.AfterUpgrade();
-        if (upgradeParticle != null)
-        {
-            upgradeParticle.gameObject.SetActive(false);
-        }
+        SkipToShowMaterial(showMaterial, dengMaterial, upgradeParticle);
     }
 }

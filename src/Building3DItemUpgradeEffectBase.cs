@@ -17,4 +17,35 @@ public class Building3DItemUpgradeEffectBase : MonoBehaviour
     public virtual void SkipUpgradeAnim()
     {
     }
+
+    /// <summary>
+    /// A skipped upgrade of Effect1 or Effect2: the new part is shown at once with its final materials.
+    /// </summary>
+    protected void SkipToShowMaterial(Material showMaterial, Material dengMaterial, ParticleSystem upgradeParticle)
+    {
+        if (curHidePart != null)
+        {
+            curHidePart.HideAll();
+        }
+        curShowPart.ShowAll();
+        curShowPart.DoForAllMeshRenderer(delegate(MeshRenderer m)
+        {
+            if (m.name.Contains("deng") && dengMaterial != null)
+            {
+                m.material = dengMaterial;
+            }
+            else
+            {
+                m.material = showMaterial;
+            }
+            return false;
+        });
+
+        buildingItem.AfterUpgrade();
+        BuildingUpgrade3DController.Instance.AfterUpgrade();
+        if (upgradeParticle != null)
+        {
+            upgradeParticle.gameObject.SetActive(false);
+        }
+    }
 }
