@@ -161,15 +161,15 @@ public class AnimatorManager : MonoBehaviour
 	}	
 
 	//跳跃
-	public void Jump(int isRandom = -1)
+	public void Jump(int index = -1)
 	{
-        if (isRandom < 0)
+        if (index < 0)
         {
             anim.SetFloat("JumpBlend", Random.Range(0, 3));
         }
         else
         {
-            anim.SetFloat("JumpBlend", isRandom);
+            anim.SetFloat("JumpBlend", index);
         }
         anim.SetTrigger("JumpTrigger");
         anim.ResetTrigger("StopTrigger");

@@ -399,18 +399,18 @@ public class CreateSectionManager : MonoBehaviour
         }
         // 排序
         list.Sort(CompareSection);
-        var itemList = new List<SectionStruct> {list[0]};
+        var lowestPriorityList = new List<SectionStruct> {list[0]};
         for (var i = 1; i < list.Count; i++)
         {
             if (list[i].priority != list[0].priority)
             {
                 break;
             }
-            itemList.Add(list[i]);
+            lowestPriorityList.Add(list[i]);
         }
         // 随机机选取最小优先级中的数据
-        int index = Random.Range(0, itemList.Count);
-        SectionStruct section = itemList[index];
+        int index = Random.Range(0, lowestPriorityList.Count);
+        SectionStruct section = lowestPriorityList[index];
         // 增加该块选择的优先级，即降低后期选择该块的机率
         section.priority++;
         return section;
@@ -728,10 +728,10 @@ public class CreateSectionManager : MonoBehaviour
     /// </summary>
     private void RecycleRoad(Transform roadTran)
     {
-        Transform testTran = roadTran.Find("EnvironmentGroup");
-        if (testTran.childCount > 0)
+        Transform environmentGroupTran = roadTran.Find("EnvironmentGroup");
+        if (environmentGroupTran.childCount > 0)
         {
-            Transform tempTf = testTran.GetChild(0);
+            Transform tempTf = environmentGroupTran.GetChild(0);
             roadPool.Despawn(tempTf);
             tempTf.parent = roadPool.transform;
         }

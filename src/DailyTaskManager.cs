@@ -31,7 +31,7 @@ public class DailyTaskManager : SingletonMonoBehaviour<DailyTaskManager> {
 	public void Init () {
 	}
 
-	IEnumerator IEnumerator () {
+	IEnumerator CountDownToNextDay () {
 		float leftTotalTime = 86400 - DateTime.Now.Hour * 3600 - DateTime.Now.Minute * 60 - DateTime.Now.Second;
 		while (leftTotalTime > 0) {
 			leftTotalTime -= Time.deltaTime;
@@ -71,7 +71,7 @@ public class DailyTaskManager : SingletonMonoBehaviour<DailyTaskManager> {
 		currentTaskType = SingletonBase<TaskPoolData>.Instance.GetTaskType (curentTaskId);
 		currentTaskTargetAmount = SingletonBase<TaskPoolData>.Instance.GetTargetCount (curentTaskId);
 		SingletonBase<PlayerData>.Instance.SaveData ();
-		StartCoroutine ("IEnumerator");
+		StartCoroutine ("CountDownToNextDay");
 	}
 
 	public void ResetToFirstDay() {
@@ -260,8 +260,8 @@ public class DailyTaskManager : SingletonMonoBehaviour<DailyTaskManager> {
 			TaskStateChangeEvent (currentTaskState);
 		}
 		SingletonBase<PlayerData>.Instance.SaveData ();
-		StopCoroutine ("IEnumerator");
-		StartCoroutine ("IEnumerator");
+		StopCoroutine ("CountDownToNextDay");
+		StartCoroutine ("CountDownToNextDay");
 	}
 
 	public void Check(TaskType type, int amount) {

@@ -292,7 +292,7 @@ public class GameData : SingletonBase<GameData>
                         Mathf.RoundToInt(SingletonBase<GameTime>.Instance.RunTime - PreTimeGoThroughSlideRoadblocks);
                     break;
                 case TaskType.ContinueNoSkipBox:
-                    TaskContinueNoSkipBox = Mathf.RoundToInt(SingletonBase<GameTime>.Instance.RunTime - PreTimeSkinBox);
+                    TaskContinueNoSkipBox = Mathf.RoundToInt(SingletonBase<GameTime>.Instance.RunTime - PreTimeSkipBox);
                     break;
                 case TaskType.ContinueStayLeftMid:
                     // Being in the right lane moves the mark to now. The streak therefore stays at
@@ -379,7 +379,7 @@ public class GameData : SingletonBase<GameData>
                 TaskContinueNoGoThroughSlideRoadblocks = 0;
                 break;
             case TaskType.ContinueNoSkipBox:
-                PreTimeSkinBox = 0;
+                PreTimeSkipBox = 0;
                 TaskContinueNoSkipBox = 0;
                 break;
             case TaskType.ContinueStayLeftMid:
@@ -727,7 +727,7 @@ public class GameData : SingletonBase<GameData>
     /// <summary>
     /// Backs preTimeSkipBox and serves as the mark for the ContinueNoSkipBox streak.
     /// </summary>
-    public float PreTimeSkinBox
+    public float PreTimeSkipBox
     {
         get { return preTimeSkipBox; }
         set { preTimeSkipBox = value; }

@@ -305,10 +305,10 @@ public class PlayerController : MonoBehaviour
             playerPropController.EndProtectShield();
             PlayerCamera.Instance.ShowClearPS();
 
-            bool flag = true;
+            bool isKeepTurnDoor = true;
             if (itemBase.id == 22)
-                flag = false;
-            CreateSectionManager.Instance.RemoveItemByDistance(selfTran.position.z, 50f, flag);
+                isKeepTurnDoor = false;
+            CreateSectionManager.Instance.RemoveItemByDistance(selfTran.position.z, 50f, isKeepTurnDoor);
         }
         else
         {
@@ -395,8 +395,8 @@ public class PlayerController : MonoBehaviour
             side = -Vector3.right;
         }
 
-        float temp = (0.5f * playerLaneController.laneWidth) / (playerLaneController.changeSpeed * GameTime.Instance.DeltaTime * playerLaneController.laneWidth);
-        float aheadDis = playerMoveController.moveSpeed * GameTime.Instance.DeltaTime * temp;
+        float halfLaneFrames = (0.5f * playerLaneController.laneWidth) / (playerLaneController.changeSpeed * GameTime.Instance.DeltaTime * playerLaneController.laneWidth);
+        float aheadDis = playerMoveController.moveSpeed * GameTime.Instance.DeltaTime * halfLaneFrames;
         Vector3 offset = side * playerLaneController.laneWidth * 0.4f;
         Ray ray = new Ray(selfTran.position + selfTran.up * 0.3f + selfTran.forward * aheadDis + offset, side);
         LayerMask layer = 1 << 10;

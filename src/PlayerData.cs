@@ -677,10 +677,10 @@ public class PlayerData : IJsonData<PlayerData>
     /// <summary>
     /// 设置当前完成任务的天数
     /// </summary>
-    /// <param name="taskId">Task identifier.</param>
-    public void SetCurrentDays(int taskId)
+    /// <param name="days">Days.</param>
+    public void SetCurrentDays(int days)
     {
-        SetProperty("DailyTask", "CurrentDays", taskId);
+        SetProperty("DailyTask", "CurrentDays", days);
     }
     /// <summary>
     /// 获取日常任务状态
@@ -787,17 +787,17 @@ public class PlayerData : IJsonData<PlayerData>
     /// <summary>
     /// 获取指定的建筑物单元格的解锁状态
     /// </summary>
-    /// <returns>The building item level.</returns>
+    /// <returns>The building unit item state.</returns>
     /// <param name="unitModelIndex">Unit model index.</param>
     /// <param name="index">Index.</param>
     public int GetBuildingUnitItemState(int unitModelIndex, int index)
     {
-        string BuildingItemLevel = GetProperty("Building", unitModelIndex.ToString()).ToString();
-        int[] unitState = ConvertTool.StringToAnyTypeArray<int>(BuildingItemLevel, '|');
+        string BuildingUnitItemState = GetProperty("Building", unitModelIndex.ToString()).ToString();
+        int[] unitState = ConvertTool.StringToAnyTypeArray<int>(BuildingUnitItemState, '|');
         // An out-of-range index returns 0, which looks the same as a stored 0.
         if (index < 0 || index >= unitState.Length)
         {
-            Debug.LogError("GetBuildingItemLevel index error");
+            Debug.LogError("GetBuildingUnitItemState index error");
             return 0;
         }
         return unitState[index];
@@ -806,10 +806,10 @@ public class PlayerData : IJsonData<PlayerData>
     /// 设置该模型建筑物各单元格的解锁状态
     /// </summary>
     /// <param name="unitModelIndex">Building model index.</param>
-    /// <param name="itamLevelArray">Itam level array.</param>
-    public void SetBuildingUnitItemState(int unitModelIndex, int[] itamLevelArray)
+    /// <param name="unitStateArray">Unit state array.</param>
+    public void SetBuildingUnitItemState(int unitModelIndex, int[] unitStateArray)
     {
-        string combindStateStr = ConvertTool.AnyTypeArrayToString<int>(itamLevelArray,"|");
+        string combindStateStr = ConvertTool.AnyTypeArrayToString<int>(unitStateArray,"|");
         SetProperty("Building", unitModelIndex.ToString(), combindStateStr);
     }
 

@@ -168,8 +168,8 @@ public class PlayerInputControllor : MonoBehaviour
                 if (touch.phase == TouchPhase.Moved || touch.phase == TouchPhase.Ended
                     || touch.phase == TouchPhase.Canceled)
                 {
-                    Vector3 p1 = new Vector3(touch.position.x, touch.position.y, 0);
-                    Vector3 curWorldPos = uiCamera.ScreenToWorldPoint(p1);
+                    Vector3 touchPos = new Vector3(touch.position.x, touch.position.y, 0);
+                    Vector3 curWorldPos = uiCamera.ScreenToWorldPoint(touchPos);
 
                     moveDeltaPos = curWorldPos - beginPos;
                     if (moveDeltaPos.sqrMagnitude < minTouch * minTouch)
@@ -294,9 +294,9 @@ public class PlayerInputControllor : MonoBehaviour
     {
         get
         {
-            PlayerInputType p1 = simulatePlayerInput;
+            PlayerInputType input = simulatePlayerInput;
             simulatePlayerInput = PlayerInputType.Null;
-            return p1;
+            return input;
         }
 
         set
@@ -314,15 +314,15 @@ public class PlayerInputControllor : MonoBehaviour
         }
         isCanTouch = false;
 
-        if (IsInvoking("ReLockInput"))
+        if (IsInvoking("UnlockInput"))
         {
-            CancelInvoke("ReLockInput");
+            CancelInvoke("UnlockInput");
         }
 
-        Invoke("ReLockInput", sec);
+        Invoke("UnlockInput", sec);
     }
 
-    void ReLockInput()
+    void UnlockInput()
     {
         isCanTouch = true;
     }

@@ -400,9 +400,9 @@ public class PlayerMoveController : MonoBehaviour
 
         if (isFly)
         {
-            Vector3 mdp = selfTran.position;
-            mdp.y = flyHeight;
-            selfTran.position = Vector3.Lerp(selfTran.position, mdp, DeltaTime * flyHeightSpeed);
+            Vector3 flyTargetPos = selfTran.position;
+            flyTargetPos.y = flyHeight;
+            selfTran.position = Vector3.Lerp(selfTran.position, flyTargetPos, DeltaTime * flyHeightSpeed);
         }
 
         //玩家在左右道间切换

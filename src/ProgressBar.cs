@@ -31,16 +31,16 @@ public class ProgressBar : MonoBehaviour
             return;
         }
 
-        float temp = Mathf.Clamp01(value);
+        float progress = Mathf.Clamp01(value);
         if (stretchType == StretchType.Width)
         {
             // e.g. min 20, max 220, value 0.5 gives 120; the clamp keeps it within min..max.
-            float currentLength = temp * (maxLength - minLength) + minLength;
+            float currentLength = progress * (maxLength - minLength) + minLength;
             m_RectTransform.sizeDelta = new Vector2(currentLength, m_RectTransform.sizeDelta.y);
         }
         else if (stretchType == StretchType.Height)
         {
-            float currentLength = temp * (maxLength - minLength) + minLength;
+            float currentLength = progress * (maxLength - minLength) + minLength;
             m_RectTransform.sizeDelta = new Vector2(m_RectTransform.sizeDelta.x, currentLength);
         }
     }

@@ -116,17 +116,17 @@ public class RobotPlayer : MonoBehaviour
 	{
 		if (handle.CompareTo("Add") == 0)
 		{
-			bool flag = false;
+			bool inserted = false;
 			for (int i = 0; i < itemList.Count; i++)
 			{
 				if (item.transform.position.z < itemList[i].transform.position.z)
 				{
 					itemList.Insert(i, item);
-					flag = true;
+					inserted = true;
 					break;
 				}
 			}
-			if (!flag)
+			if (!inserted)
 			{
 				itemList.Add(item);
 			}

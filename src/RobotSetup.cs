@@ -40,21 +40,21 @@ public class RobotSetup : MonoBehaviour
 		m_playerInput.keyInput = false;
 		m_laneController = GetComponent<PlayerLaneController>();
 
-		GameObject temp = new GameObject("RobotPlayer");
-		temp.transform.parent = transform;
-		temp.transform.localPosition = Vector3.zero;
-		m_robotPlayer = temp.AddComponent<RobotPlayer>();
+		GameObject robotObj = new GameObject("RobotPlayer");
+		robotObj.transform.parent = transform;
+		robotObj.transform.localPosition = Vector3.zero;
+		m_robotPlayer = robotObj.AddComponent<RobotPlayer>();
 		m_robotPlayer.m_laneController = m_laneController;
 		m_robotPlayer.m_playerInput = m_playerInput;
 		m_robotPlayer.m_playerController = m_playerController;
 		m_robotPlayer.rayLength = colliderSize.z;
 
-		m_collider = temp.AddComponent<BoxCollider>();
+		m_collider = robotObj.AddComponent<BoxCollider>();
 		m_collider.center = new Vector3(0, 0, colliderSize.z / 2);
 		m_collider.size = colliderSize;
 		m_collider.isTrigger = true;
 
-		Rigidbody rigid = temp.AddComponent<Rigidbody>();
+		Rigidbody rigid = robotObj.AddComponent<Rigidbody>();
 		rigid.useGravity = false;
 		rigid.isKinematic = true;
 	}

@@ -36,7 +36,7 @@ public class Section : MonoBehaviour {
 
     /// <summary>
     /// Order matters: the lists are cleared, then refilled from the section layout, then shifted
-    /// into world space. Calling QuickSortItem twice would add the section position twice.
+    /// into world space. Calling ShiftToWorldPosition twice would add the section position twice.
     /// </summary>
     public void InitById(int id, int sectionId) {
         // Road look-ahead comes from the far clip plane array indexed by the current quality
@@ -51,7 +51,7 @@ public class Section : MonoBehaviour {
         roadInfoList.Clear();
         //生成关联对象
         GenerateSectionByID();
-        QuickSortItem();
+        ShiftToWorldPosition();
     }
 
     public void OnUpdate(float deltaTime) {
@@ -258,7 +258,7 @@ public class Section : MonoBehaviour {
 
     //克隆一个List<ItemContentStru>列表
     public static List<ItemContentStru> CloneItemList(List<ItemContentStru> list) {
-        // ItemContentStru is a class, so each entry is copied. QuickSortItem then shifts the
+        // ItemContentStru is a class, so each entry is copied. ShiftToWorldPosition then shifts the
         // copies without touching the cache.
         List<ItemContentStru> itemInfoList = new List<ItemContentStru>();
         for (int i = 0; i < list.Count; i++) {
@@ -319,8 +319,8 @@ public class Section : MonoBehaviour {
         return listItemData;
     }
 
-    public void QuickSortItem() {
-        // This does not sort. It adds this section's world position to every item and road entry.
+    public void ShiftToWorldPosition() {
+        // Adds this section's world position to every item and road entry.
         int count = itemInfoList.Count;
         for (int i = 0; i < count; i++) {
             itemInfoList[i].position += this.transform.position;
@@ -344,19 +344,19 @@ public class Section : MonoBehaviour {
     public static int GetSplitNum(List<ItemContentStru> unsort, int left, int right) {
         // Uses the first element as pivot and returns its final index. Everything left of it has z
         // <= pivot, everything right has z >= pivot.
-        ItemContentStru temp = unsort[left];
-        float mid = unsort[left].position.z;
+        ItemContentStru pivot = unsort[left];
+        float pivotZ = unsort[left].position.z;
         while (left < right) {
-            while (left < right && mid <= unsort[right].position.z) {
+            while (left < right && pivotZ <= unsort[right].position.z) {
                 right--;
             }
             unsort[left] = unsort[right];
-            while (left < right && mid >= unsort[left].position.z) {
+            while (left < right && pivotZ >= unsort[left].position.z) {
                 left++;
             }
             unsort[right] = unsort[left];
         }
-        unsort[left] = temp;
+        unsort[left] = pivot;
         return left;
     }
 }

@@ -67,11 +67,11 @@ public class SettingPanel : PanelBase
 
     private void InitPanelIten()
     {
-        int[] arrayI = SingletonBase<PlayerData>.Instance.GetSettingItemState();
+        int[] itemStates = SingletonBase<PlayerData>.Instance.GetSettingItemState();
         int itemCount = 0;
-        for (int i = 0; i < arrayI.Length; i++)
+        for (int i = 0; i < itemStates.Length; i++)
         {
-            if (arrayI[i] == 0)
+            if (itemStates[i] == 0)
             {
                 itemArray[i].gameObject.SetActive(false);
             }

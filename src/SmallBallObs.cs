@@ -43,8 +43,8 @@ public class SmallBallObs : ObstacleBase
             if (!hasFallDown)
             {
                 //当物体和角色距离小于fallDownDistance 开始下落
-                Vector3 dis = PlayerController.Instance.transform.position;
-                if (transform.position.z - dis.z < SectionSettingData.Instance.fallDownDistance)
+                Vector3 playerPos = PlayerController.Instance.transform.position;
+                if (transform.position.z - playerPos.z < SectionSettingData.Instance.fallDownDistance)
                 {
                     animManager.gameObject.SetActive(true);
                     hasFallDown = true;

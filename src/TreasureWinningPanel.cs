@@ -336,23 +336,23 @@ public class TreasureWinningPanel : PanelBase
     void OpenJewelTreasureReward(float delayTime)
     {
         //1、随机得到几种类型
-        List<int> types = new List<int>();
-        types.Add(SingletonBase<ProbabilityTool>.Instance.GetSingleRandNum(jewelTreasureSingleProbability[2]));
+        List<int> rewardIds = new List<int>();
+        rewardIds.Add(SingletonBase<ProbabilityTool>.Instance.GetSingleRandNum(jewelTreasureSingleProbability[2]));
         if (Random.value < 0.5f)
-          types.Add(SingletonBase<ProbabilityTool>.Instance.GetSingleRandNum(jewelTreasureSingleProbability[3]));
+          rewardIds.Add(SingletonBase<ProbabilityTool>.Instance.GetSingleRandNum(jewelTreasureSingleProbability[3]));
         else
-          types.Add(SingletonBase<ProbabilityTool>.Instance.GetSingleRandNum(jewelTreasureSingleProbability[1]));
+          rewardIds.Add(SingletonBase<ProbabilityTool>.Instance.GetSingleRandNum(jewelTreasureSingleProbability[1]));
 
-        List<int> typestmp = SingletonBase<ProbabilityTool>.Instance.GetRandArray(jewelTreasureUpgradePropProbability, 3);
-        for (int n = 0; n < typestmp.Count; n++)
+        List<int> upgradePropTypes = SingletonBase<ProbabilityTool>.Instance.GetRandArray(jewelTreasureUpgradePropProbability, 3);
+        for (int n = 0; n < upgradePropTypes.Count; n++)
         {
-            types.Add(SingletonBase<ProbabilityTool>.Instance.GetSingleRandNum(jewelTreasureSingleProbability[typestmp[n]]));
+            rewardIds.Add(SingletonBase<ProbabilityTool>.Instance.GetSingleRandNum(jewelTreasureSingleProbability[upgradePropTypes[n]]));
         }
 
         //2、由道具类型，得到具体的道具
-        for (int n = 0; n < types.Count; n++)
+        for (int n = 0; n < rewardIds.Count; n++)
         {
-            rewardItemList[n].Init(types[n]);
+            rewardItemList[n].Init(rewardIds[n]);
         }
         index = 0;
         rewardCount = 5;
