@@ -191,14 +191,7 @@ public class BuildingDetailPanel : PanelBase
         UIDotweenEffect[] tweens = base.gameObject.GetComponentsInChildren<UIDotweenEffect>();
         for (int i = 0; i < tweens.Length; i++)
         {
-            if (i == 0)
-            {
-                tweens[i].DotweenEffectRewind(null);
-            }
-            else
-            {
-                tweens[i].DotweenEffectRewind(null);
-            }
+            tweens[i].DotweenEffectRewind(null);
         }
 
         ProppertyDisplayPanel.Instance.HidePanel();

@@ -89,8 +89,7 @@ public class CharacterShowManager : MonoBehaviour
     public CharacterInstance GetCharacter()
     {
         int selectedIndex = Util.GetModelIndex(PlayerData.Instance.GetSelectedModel()) - 1;
-        CharacterInstance chara = characterList[selectedIndex];
-        return chara;
+        return characterList[selectedIndex];
     }
 
     public void ShowPreCharacter(bool isDetailShow = false)        // 切换到上一个角色
@@ -137,8 +136,7 @@ public class CharacterShowManager : MonoBehaviour
 
     public Transform GetCurRoleXuanYunTran()
     {
-        Transform xyTran = curCharacter.modelTran.Find("xuanyun");
-        return xyTran;
+        return curCharacter.modelTran.Find("xuanyun");
     }
 
     public void ShowStartBuildingUpgrade()

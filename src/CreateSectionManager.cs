@@ -313,7 +313,7 @@ public class CreateSectionManager : MonoBehaviour
             return;
         }
         section.isFlySection = false;
-        var section1 = CreateSection(section, new Vector3(0, 0, 23.5f));
+        CreateSection(section, new Vector3(0, 0, 23.5f));
 
         SetNextSectionData(section.endSceneType);
     }
@@ -330,7 +330,7 @@ public class CreateSectionManager : MonoBehaviour
             return;
         }
         section.isFlySection = false;
-        var section1 = CreateSection(section, pos);
+        CreateSection(section, pos);
 
         SetNextSectionData(section.endSceneType);
     }
@@ -350,7 +350,7 @@ public class CreateSectionManager : MonoBehaviour
         int index = Random.Range(0, flySectionStructList.Count);
         SectionStruct section = flySectionStructList[index];
         section.isFlySection = true;
-        var section1 = CreateSection(section, pos);
+        CreateSection(section, pos);
     }
 
     /// <summary>

@@ -310,8 +310,7 @@ public class DailyTaskManager : SingletonMonoBehaviour<DailyTaskManager> {
 				}
 			}
 		}
-		var list = SingletonBase<ProbabilityTool>.Instance.GetRandArray (dic, num);
-		return list;
+		return SingletonBase<ProbabilityTool>.Instance.GetRandArray (dic, num);
 	}
 
 	void Update () {

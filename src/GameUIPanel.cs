@@ -298,8 +298,7 @@ public class GameUIPanel : PanelBase
         scoreText.text = Mathf.RoundToInt(num).ToString();
         if(isShowRecordPanel == true)
         {
-            int recordNum;
-            recordNum = Mathf.Max(historyScore- Mathf.RoundToInt(num), 0);
+            int recordNum = Mathf.Max(historyScore- Mathf.RoundToInt(num), 0);
             recoredText.text = recordNum.ToString();
         }
         if(historyScore > 0 && num >= 0.8f*historyScore && isPlayedRecordAnimEffect == false)

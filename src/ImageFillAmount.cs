@@ -10,7 +10,6 @@ public class ImageFillAmount : MonoBehaviour
     /// </summary>
     public void SetFillAmount(float value)
     {
-        float temp = Mathf.Clamp01(value);
-        image.fillAmount = temp;
+        image.fillAmount = Mathf.Clamp01(value);
     }
 }

@@ -71,8 +71,7 @@ public class PlayerCamera : MonoBehaviour
     {
         // The enum value is the array index, so farClipPlaneArr needs an entry for every level,
         // including Null.
-        int tempIndex = (int) level;
-        playerCamera.farClipPlane = SectionSettingData.Instance.farClipPlaneArr[tempIndex];
+        playerCamera.farClipPlane = SectionSettingData.Instance.farClipPlaneArr[(int) level];
     }
 
     /// <summary>
@@ -164,7 +163,7 @@ public class PlayerCamera : MonoBehaviour
         if (curCameraType == CameraType.Fly)
         {
             //飞的话 就可以不平滑了 直接赋值 随便整整就OK啦
-            curCameraPos = new Vector3(targetPos.x, targetPos.y, targetPos.z);
+            curCameraPos = targetPos;
             selfTran.position = curCameraPos;
             return;
         }
@@ -254,8 +253,7 @@ public class PlayerCamera : MonoBehaviour
     {
         // This is the reverse of the follow offset and gives the player position implied by the
         // camera.
-        Vector3 pos1 = this.transform.position - pos;
-        return pos1;
+        return this.transform.position - pos;
     }
 
     public void SetCameraType(CameraType type)

@@ -199,8 +199,7 @@ public class PlayerData : IJsonData<PlayerData>
     {
         string strValue = GetProperty("PlayerState", "CharacterState").ToString();
         // CharacterState is a '|'-separated list with one slot per character.
-        int[] state = ConvertTool.StringToAnyTypeArray<int>(strValue, '|');
-        return state;
+        return ConvertTool.StringToAnyTypeArray<int>(strValue, '|');
     }
     /// <summary>
     /// 设置解锁的角色
@@ -556,8 +555,7 @@ public class PlayerData : IJsonData<PlayerData>
     public float GetSoundVolume()
     {
         // Parsed from text, so a stored int or double both work.
-        float result= float.Parse(GetProperty("Setting", "SoundVolume").ToString());
-		return result;
+        return float.Parse(GetProperty("Setting", "SoundVolume").ToString());
     }
     /// <summary>
     /// 设置音效的播放音量
@@ -574,8 +572,7 @@ public class PlayerData : IJsonData<PlayerData>
     /// <returns>The music volume.</returns>
     public float GetMusicVolume()
     {
-        float result= float.Parse(GetProperty("Setting", "MusicVolume").ToString());
-		return result;
+        return float.Parse(GetProperty("Setting", "MusicVolume").ToString());
     }
     /// <summary>
     /// 设置音乐的播放音量
@@ -781,8 +778,7 @@ public class PlayerData : IJsonData<PlayerData>
         // Each building's entry is keyed by its index as text. "UnlockState" in the same group is
         // a separate entry.
         string BuildingUnitItemState = GetProperty("Building", unitModelIndex.ToString()).ToString();
-        int[] unitState = ConvertTool.StringToAnyTypeArray<int>(BuildingUnitItemState, '|');
-        return unitState;
+        return ConvertTool.StringToAnyTypeArray<int>(BuildingUnitItemState, '|');
     }
     /// <summary>
     /// 获取指定的建筑物单元格的解锁状态

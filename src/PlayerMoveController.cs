@@ -437,16 +437,7 @@ public class PlayerMoveController : MonoBehaviour
     public bool IsPlayerGrounded()
     {
         LayerMask groundLayer = 1 << 9;
-        bool grounded = characterController.isGrounded || Physics.Raycast(selfTran.position, -Vector3.up, groundCheckValue, groundLayer);
-
-        if (grounded)
-        {
-            return true;
-        }
-        else
-        {
-            return false;
-        }
+        return characterController.isGrounded || Physics.Raycast(selfTran.position, -Vector3.up, groundCheckValue, groundLayer);
     }
 
     //当前点击地面图层
@@ -471,7 +462,7 @@ public class PlayerMoveController : MonoBehaviour
             return;
         }
         float speed = moveConfigData.GetCurLevelSpeed();
-        DG.Tweening.TweenSettingsExtensions.SetId<DG.Tweening.Core.TweenerCore<float, float, DG.Tweening.Plugins.Options.FloatOptions>>(DOTween.To(() => moveSpeed, r => moveSpeed = r, speed, (float)moveConfigData.checkPointAddSpeedTime), "ChangeMoveSpeedId");
+        DOTween.To(() => moveSpeed, r => moveSpeed = r, speed, moveConfigData.checkPointAddSpeedTime).SetId("ChangeMoveSpeedId");
     }
 
     public void TurnToLane(LaneType laneType)
@@ -603,7 +594,7 @@ public class PlayerMoveController : MonoBehaviour
         isRecycle = true;
 
 
-        DG.Tweening.DOTween.Kill("ChangeMoveSpeedId", false);
+        DOTween.Kill("ChangeMoveSpeedId", false);
 
         moveSpeed = moveConfigData.flySpeed;
 

@@ -16,9 +16,7 @@ public class ResoureManager : MonoBehaviour
     {
         string path = "UI/Panel/" + type.ToString();
 
-        var o = Load(path, type.ToString());
-
-        return o;
+        return Load(path, type.ToString());
     }
 
     public GameObject LoadUIItemPrefab(string name)
@@ -57,8 +55,6 @@ public class ResoureManager : MonoBehaviour
 
         var item = GameObject.Instantiate(o);
         item.name = name;
-
-        o = null;
 
         return item;
     }

@@ -16,8 +16,7 @@ public class ShopPanel : PanelBase {
     }
     private void InitItem()
     {
-        int count = 7;
-        count = SingletonBase<AndroidShopData>.Instance.GetDataRow();
+        int count = SingletonBase<AndroidShopData>.Instance.GetDataRow();
         for (int i = 0; i < count; i++)
         {
             GameObject go = ResoureManager.Instance.LoadUIItemPrefab("ShopItem");
