@@ -21,7 +21,7 @@ public class BuildingUpgrade3DController : MonoBehaviour
         {
             _curSelectBuildingIndex = value;
 
-            showSceneType = (SceneType)(_curSelectBuildingIndex + 99);
+            showSceneType = SceneType.CityBG1 + (_curSelectBuildingIndex - 1);
         }
     }
 
@@ -247,7 +247,7 @@ public class BuildingUpgrade3DController : MonoBehaviour
 
     void ChangeFog()
     {
-        SceneType nextSceneType = (SceneType)(curSelectBuildingIndex - 1+ 100);
+        SceneType nextSceneType = SceneType.CityBG1 + (curSelectBuildingIndex - 1);
         FogController.Instance.ChangeFog(DeviceQualityLevel.Null, nextSceneType, false);
     }
 

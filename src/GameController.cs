@@ -193,7 +193,7 @@ public class GameController : MonoBehaviour
         GlowEffectControl.Instance.TurnOnGlowEffect();
 
         // 场景雾效切换
-        var sceneType = (SceneType) (SingletonBase<PlayerData>.Instance.GetSelectScene() - 1 + 100);
+        var sceneType = SceneType.CityBG1 + (SingletonBase<PlayerData>.Instance.GetSelectScene() - 1);
         // The fog scene value is the selected scene plus 99: scene 1 gives 100, while StartRun
         // maps scene 1 to 0.
         FogController.Instance.ChangeFog(DeviceQualityLevel.Null, sceneType, true);

@@ -5,7 +5,7 @@ public class LimitTimeGiftPanel : GiftBase
     public override void ShowPanel()
     {
         base.ShowPanel();
-        InitData(9);
+        InitData((int)PayType.LimitedTimeGift);
     }
 
     /// <summary>

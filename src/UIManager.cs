@@ -57,7 +57,7 @@ public class UIManager : MonoBehaviour {
         GameObject go = (GameObject)Instantiate(Resources.Load("PlatformSetting"));
         go.SetActive(true);
         GameObject loadingPage = ResoureManager.Instance.LoadUINormalPrefab("LoadingPage");
-        loadingPage.transform.SetParent(canvasList[4]);
+        loadingPage.transform.SetParent(m_CanvasList[CanvasType.LoadingCanvas]);
         loadingPage.GetComponent<RectTransform>().localPosition = Vector3.zero;
         loadingPage.GetComponent<RectTransform>().localScale = Vector3.one;
         loadingPage.GetComponent<LoadingPage>().Init();

@@ -5,7 +5,7 @@ public class UpgradeGiftPanel : GiftBase {
     public override void ShowPanel()
     {
         base.ShowPanel();
-        InitData(10);
+        InitData((int)PayType.UpgradeGift);
     }
 
     public void SureOnClick()
