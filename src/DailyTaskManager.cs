@@ -293,19 +293,19 @@ public class DailyTaskManager : SingletonMonoBehaviour<DailyTaskManager> {
 	}
 
 	private List<int> RandomGenerationTask (int num) {
-		var tmp = SingletonBase<PlayerData>.Instance.GetCurrentSixTaskId ();
+		var savedTaskIds = SingletonBase<PlayerData>.Instance.GetCurrentSixTaskId ();
 		var dic = new Dictionary<int, float> ();
 		int count;
-		if (tmp == null) {
+		if (savedTaskIds == null) {
 			count = 0;
 		} else {
-			count = tmp.Count;
+			count = savedTaskIds.Count;
 		}
-		float size = 1.0f / (taskIdCount - count);
+		float probability = 1.0f / (taskIdCount - count);
 		for (int i = 1; i <= taskIdCount; i++) {
-			dic.Add (i, size);
+			dic.Add (i, probability);
 			for (int j = 0; j < count; j++) {
-				if (tmp [j] == i) {
+				if (savedTaskIds [j] == i) {
 					dic.Remove (i);
 				}
 			}
